@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour; Start and Update are left empty.
+/// </summary>
+public class BoomGuideViewController : MonoBehaviour {
+    // Use this for initialization
+    void Start() { }
+
+    // Update is called once per frame
+    void Update() {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ChangeExclude : MonoBehaviour {
+    // Use this for initialization
+    private void Start() { }
+
+    // Update is called once per frame
+    private void Update() { }
+}

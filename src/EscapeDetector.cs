@@ -1,0 +1,45 @@
+using UnityEngine;
+using UnityEngine.Events;
+using System.Linq;
+using System.Collections.Generic;
+
+public class EscapeDetector : MonoBehaviour
+{
+    public static List<EscapeDetector> escapers = new List<EscapeDetector>();
+    public UnityEvent onEscape = new UnityEvent();
+
+    public int invokeOrder;
+
+    void Start()
+    {
+
+    }
+
+    void OnEnable()
+    {
+        escapers.Add(this);
+        // Re-sorted on every enable so the last entry has the highest invokeOrder. OrderBy is
+        // stable, so on ties the most recently enabled listener stays last.
+        escapers = escapers.OrderBy(a => a.invokeOrder).ToList();
+    }
+
+    void OnDisable()
+    {
+        escapers.Remove(this);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Only that last listener reacts, so one Escape press fires a single handler.
+        if (Input.GetKeyDown(KeyCode.Escape) && escapers[escapers.Count - 1] == this)
+        {
+            onEscape.Invoke();
+        }
+    }
+
+    void OnDestroy()
+    {
+        escapers.Remove(this);
+    }
+}

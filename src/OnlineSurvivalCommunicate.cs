@@ -1,0 +1,133 @@
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>
+/// Wires this match's handlers into FOnSurvival.StartGame. Server callbacks are not run directly.
+/// They are queued on OnlineSurvivalSequeneAction so scene objects are touched from the Unity
+/// update loop.
+/// </summary>
+public class OnlineSurvivalCommunicate
+{
+    public static OnlineSurvivalCommunicate instance;
+
+    public float time0;
+    public float loadFinishTime;
+    public FOnSurvival.SurvivalStartInformation startInfo;
+    [NonSerialized] public FOnSurvival.SurvivalFinishInformation finishInfo;
+    private Action<FOnSurvival.PlayerAddScoreInformation> _addScore;
+    private Action _serverDeadAction;
+    private Action _serverExitAction;
+    bool isFinishFight;
+
+    public OnlineSurvivalCommunicate()
+    {
+        // Drops anything still queued from an earlier match so it cannot run against this one.
+        OnlineSurvivalSequeneAction.clearAll();
+
+        instance = this;
+        time0 = Time.realtimeSinceStartup;
+
+        Action<FOnSurvival.SurvivalStartInformation> _startAction =
+            (info) =>
+            {
+                startInfo = info;
+
+                OnlineSurvivalSequeneAction.addAction(() =>
+                {
+                    loadFinishTime = Time.realtimeSinceStartup;
+                    OnlineSurvivalSceneController.instance.scoreView.initContent();
+                });
+            };
+
+        _addScore = (ms) => { };
+
+        Action<FOnSurvival.CompetitorScoreInformation> _competitorAddScore =
+            (info) =>
+            {
+                var info0 = info;
+                OnlineSurvivalSequeneAction.addAction(() =>
+                {
+                    OnlineSurvivalSceneController.instance.scoreView.setCompetitorScore(info0.competitorScore);
+                });
+            };
+
+        _serverDeadAction = () => { };
+
+        Action<FOnSurvival.SurvivalFinishInformation> _finishFight =
+            (info) =>
+            {
+                FOnSurvival.SurvivalFinishInformation info0 = info;
+                OnlineSurvivalSequeneAction.addAction(() =>
+                {
+                    isFinishFight = true;
+
+                    int cfCoin = OnlineLoadingCommunicate.pairedInformation.winCoin;
+                    int cfWinCoin = 0;
+                    if (info0.win)
+                    {
+                        // Win bonus scales with the bot ratio. For example, winCoin 100 and
+                        // botWinRatio 30 give adCoin 70, so 170 coins are paid.
+                        int adCoin = Mathf.RoundToInt((1f - FOnFindCompetitor.botWinRatio / 100f) * cfCoin);
+                        cfWinCoin = cfCoin + adCoin;
+                        GamePref.addCoin(cfWinCoin);
+                    }
+                    else
+                    {
+                        cfWinCoin = 0;
+                    }
+                    finishInfo = info0;
+                    OnlineSurvivalGameOverController.totalCoin = cfWinCoin;
+                    OnlineSurvivalSceneController.instance.gameOver(2);
+                });
+            };
+
+        _serverExitAction = () => { };
+
+        Action _sendReady = () =>
+        {
+            OnlineSurvivalSequeneAction.addAction(backToSelectMode);
+        };
+
+        // These three are passed by ref so StartGame can assign them. Until it does, they stay the
+        // empty no-ops set above.
+        FOnSurvival.StartGame(_startAction, ref this._addScore, _competitorAddScore, ref _serverDeadAction, _finishFight, ref _serverExitAction, _sendReady);
+    }
+
+    public void playerExit()
+    {
+        // Finish, death and exit all set isFinishFight, so only the first of them reaches the
+        // server.
+        if (isFinishFight)
+            return;
+        isFinishFight = true;
+        _serverExitAction();
+
+    }
+
+    public void addScore(bool headshot)
+    {
+        // Headshot is worth 2 and a body hit 1. This must match _playerScore in
+        // OnlineSurvivalSceneController.addScore.
+        _addScore(new FOnSurvival.PlayerAddScoreInformation()
+        {
+            playerScore = headshot ? 2 : 1,
+            isHeadshot = headshot
+        });
+    }
+
+    public void playerDead()
+    {
+        if (isFinishFight)
+            return;
+        isFinishFight = true;
+
+        _serverDeadAction();
+    }
+
+    static void backToSelectMode()
+    {
+        OnlineSurvivalSceneController.instance.backButton();
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The menu entry lets designers create this challenge as an asset; each asset picks its own kill
+/// target.
+/// </summary>
+[CreateAssetMenu(fileName = "UseWeaponKillEnemyArchievement", menuName = "StickmanArcher/Achievement_UseWeaponKillEnemyArchievement", order = 1)]
+public class UseWeaponKillEnemyArchievement : ArchievementInterface {
+    /// <summary>
+    /// Not saved into the asset; the chosen weapon index lives only in the preference.
+    /// </summary>
+    [NonSerialized]
+    public GameIntegerPreference IdxWeaponInArchievement_ID = new GameIntegerPreference("Achievement_WeaponID", 0);
+
+    public UseWeaponKillEnemyArchievement() { }
+    public override string description() {
+        var weaponPros = WeaponPref.weaponPropertis[IdxWeaponInArchievement_ID.getValue()];
+        return string.Format(GameLanguage.getText("AchievementUseWeaponKillEnemy"), weaponPros.weaponName, NumberKill);
+    }
+
+    public override void resetArchievement() {
+        // At least one weapon must be owned, otherwise indexing an empty array below throws.
+        var weaponTaked = WeaponPref.weaponPropertis.Where(a => a.isTakeOwn()).ToArray();
+        var weaponNotTaked = WeaponPref.weaponPropertis.Where(a => !a.isTakeOwn()).ToArray();
+        var w = weaponTaked[UnityEngine.Random.Range(0, weaponTaked.Length)];
+        // Range(0, 2) returns 0 or 1, so when unowned weapons exist there is an even chance of
+        // targeting the unowned weapon with the lowest advertisementID instead.
+        if(weaponNotTaked.Length > 0 && UnityEngine.Random.Range(0, 2) == 0) {
+            w = weaponNotTaked.OrderBy(a => a.advertisementID).FirstOrDefault();
+        }
+        // The index is stored, not the weapon, so description() can look it up again later.
+        var index = WeaponPref.weaponPropertis.ToList().IndexOf(w);
+        IdxWeaponInArchievement_ID.setValue(index);
+    }
+}

@@ -4,7 +4,9 @@ using UnityEngine.Events;
 
 public class AchievementButtonController : MonoBehaviour {
     void Start() { }
-    public void showAchievement() { }
+    public void showAchievement() {
+        ArchievementController.showAchievementPopup();
+    }
     void OnEnable() {
         UpdateContent();
     }

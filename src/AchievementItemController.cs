@@ -6,7 +6,7 @@ public class AchievementItemController : MonoBehaviour {
 
     void Awake() { }
     public void UpdateView() {
-        var ach = ArchievementList.Instance.archievements[achievementID];
+        var ach = ArchievementList.getInstance().archievementList[achievementID];
         var numberTexts = transform.Find("Count");
         transform.Find("Description").GetComponentInChildren<Text>().text = ach.archievementInterface.description();
         transform.Find("Coin").GetComponentInChildren<Text>().text = ach.archievementInterface.rewardCoin.ToString();
@@ -40,7 +40,7 @@ public class AchievementItemController : MonoBehaviour {
     void OnDisable() { }
 
     public void claim() {
-        var ach = ArchievementList.Instance.archievements[achievementID];
+        var ach = ArchievementList.getInstance().archievementList[achievementID];
         // Marked as picked before refreshing, so UpdateView hides this item.
         ach.archievementInterface.setPicked();
         UpdateView();

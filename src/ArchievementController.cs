@@ -48,7 +48,7 @@ public class ArchievementController : MonoBehaviour
             // today, that group's visibility is left unchanged.
             var filteredArchievements = items.Where(a => ArchievementList.getInstance().archievementList[a.achievementID].type == ArchievementList.getInstance().archievementList[i].type)
                 .ToArray();
-            var bService = filteredArchievements.Where(a => ! ArchievementList.getInstance().archievementList[a.achievementID].conditionPreference.isPickedRewardToday())
+            var bService = filteredArchievements.Where(a => ! ArchievementList.getInstance().archievementList[a.achievementID].archievementInterface.isPickedRewardToday())
                 .ToArray();
 
             if(bService.Length > 0)

@@ -1,16 +1,15 @@
 /*
  * When bought, adds the package's coins and power-ups to the saved totals, then refreshes every
- * coin and item counter in the scene. Its price and discount come from the shopPackageInfos entry
+ * coin and item counter in the scene. Its price and discount come from the itemsList entry
  * picked by id.
  */
 using UnityEngine;
-using Extensions;
 
 [CreateAssetMenu(fileName = "ShopPackage",menuName = "StickmanArcher/ShopPackage", order = 1)]
 public class CoinAndItemsPackage : ShopPackageInterface
 {
 	/// <summary>
-	/// Key into ShopPackageFunction.shopPackageInfos, used by every price, sale and globalInfo
+	/// Key into ShopPackageFunction.itemsList, used by every price, sale and globalInfo
 	/// lookup.
 	/// </summary>
 	public int id;
@@ -23,17 +22,17 @@ public class CoinAndItemsPackage : ShopPackageInterface
 
 	public override string oldPrice()
 	{
-		return ShopPackageFunction.shopPackageInfos [id].oP + " $";
+		return ShopPackageFunction.itemsList [id].priceOriginalPlists + " $";
 	}
 
 	public override string newPrice()
 	{
-		return ShopPackageFunction.shopPackageInfos [id].nP.getValue() + " $";
+		return ShopPackageFunction.itemsList [id].priceShop.getValue() + " $";
 	}
 
 	public override int sale()
 	{
-		return ShopPackageFunction.shopPackageInfos [id].s.getValue();
+		return ShopPackageFunction.itemsList [id].sale.getValue();
 	}
 
 	public override bool isAvailableToBuy()
@@ -93,7 +92,7 @@ public class CoinAndItemsPackage : ShopPackageInterface
 
 	public override ShopPackageFunction.ShopPackageInfo globalInfo()
 	{
-		return ShopPackageFunction.shopPackageInfos [id];
+		return ShopPackageFunction.itemsList [id];
 	}
 
 }

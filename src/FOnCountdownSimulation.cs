@@ -25,7 +25,7 @@ public class FOnCountdownSimulation : MonoBehaviour {
         ref Action onCheckPaid,
         Action onNetworkFailure)
 	{
-		onCountdownStart(new FOnCountdown.CountdownStartInformation { countdown = 1.0f });
+		onCountdownStart(new FOnCountdown.CountdownStartInformation { RemainingTime = 1.0f });
 
 		int myScore = 0, myHeadshot = 0, competitorScore = 0;
 
@@ -59,8 +59,8 @@ public class FOnCountdownSimulation : MonoBehaviour {
 		{
 			Debug.Log ("Push to server: Countdown completed");
 			onCountdownFinish(new FOnCountdown.CountdownFinishInformation { 
-				myScore = myScore,
-				myHeadshot = myHeadshot,
+				playerScore = myScore,
+				playerHeadshotCount = myHeadshot,
 				competitorScore = competitorScore,
 				result = FOnCountdown.CountdownFinishInformation.Result.Win
 			});

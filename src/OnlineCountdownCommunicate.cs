@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Target.Custom;
 
 /// <summary>
 /// Bridges FOnCountdown with the duel scene. The newest instance is published through instance.
@@ -36,7 +37,7 @@ public class OnlineCountdownCommunicate {
 		};
 		Action<FOnCountdown.CompetitorScoreInformation> updateCompetitorScore = inform => {
 			OnlineCountdownSequeneAction.addAction(() => {
-				OnlineCountdownSceneController.instance.scoreView.setCompetitorScore(inform.NewScore);
+				OnlineCountdownSceneController.instance.scoreView.setCompetitorScore(inform.totalScore);
 			});
 		};
 		countFinishAction = () => {};
@@ -46,15 +47,15 @@ public class OnlineCountdownCommunicate {
 				// is in.
 				this.hasQuitGame = true;
 				
-				var currency = OnlineLoadingCommunicate.pairedInformation.Coin;
+				var currency = OnlineLoadingCommunicate.pairedInformation.theirBetcoin;
 				var earnCurrency = 0;
 
-				// Equal IDs pay back the paired Coin amount, and the menu still shows 0 earned.
-				if (inform.WinnerSteamID == inform.LoserSteamID) {
+				// Equal scores pay back the paired bet, and the menu still shows 0 earned.
+				if (inform.playerScore == inform.competitorScore) {
 					earnCurrency = 0;
 					GamePref.addCoin(currency);
-				} else if (inform.WinnerSteamID > inform.LoserSteamID) {
-					// Example: Coin 100, battleTypeFactor 10 gives RoundToInt(0.9 * 100) = 90, so
+				} else if (inform.playerScore > inform.competitorScore) {
+					// Example: a bet of 100, battleTypeFactor 10 gives RoundToInt(0.9 * 100) = 90, so
 					// 190 is added.
 					var additionCurrency = Mathf.RoundToInt((1f - FOnFindCompetitor.battleTypeFactor / 100f) * currency);
 					earnCurrency = currency + additionCurrency;
@@ -98,8 +99,8 @@ public class OnlineCountdownCommunicate {
 	public void addScore(bool isHeadshot) {
 		// Weight 2 for a headshot matches the realScore increment in the scene controller.
 		playerAddScore(new FOnCountdown.PlayerAddScoreInformation {
-			ScoreType = isHeadshot ? 2 : 1,
-			IsHeadshot = isHeadshot
+			addScore = isHeadshot ? 2 : 1,
+			isHeadshot = isHeadshot
 		});
 	}
 }

@@ -27,7 +27,7 @@ public class OnlineCountdownGameOverController:MonoBehaviour
 
 	void Start ()
 	{
-		setValue (OnlineCountdownSceneController.instance.serverCommunicate.information);
+		setValue (OnlineCountdownSceneController.instance.serverCommunicate.finishInform);
 
 		// Time.timeScale is global and survives scene loads, so play stays frozen after this panel
 		// until something sets it back.

@@ -4,6 +4,7 @@ using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine.Events;
+using Target.MiniGame.OnlineMatch;
 
 public class OnlineCountdownSceneController : MonoBehaviour {
 
@@ -104,7 +105,7 @@ public class OnlineCountdownSceneController : MonoBehaviour {
 		var playerTransform = Instantiate(playerPrefab, playerPrefab.parent, false);
 		playerTransform.SetSiblingIndex(playerPrefab.GetSiblingIndex());
 		var stickmanUpdater = playerTransform.GetComponentInChildren<StickmanUpdater>(true);
-		stickmanUpdater.stickmanName = WeaponPref.getCurrentActiveWeapon().id;
+		stickmanUpdater.stickmanName = WeaponPref.getCurrentActiveWeapon().name;
 		playerTransform.GetComponentInChildren<DragConsoleController>(true).onDie.AddListener(onPlayerDie);
 		stickmanUpdater.onInitialized.AddListener(() => {
 			if (player != null) {

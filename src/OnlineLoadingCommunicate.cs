@@ -23,7 +23,7 @@ public class OnlineLoadingCommunicate :MonoBehaviour
 				pairedInformation = obj;
 				// The bet is taken from the player's coins only once an opponent is paired, before
 				// the match scene loads.
-				GamePref.addCoin(-pairedInformation.bet);
+				GamePref.addCoin(-pairedInformation.theirBetcoin);
 				if(mode == FOnFindCompetitor.FindCompetitorInformation.Type.Countdown)
 				{
 					new OnlineCountdownCommunicate ();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using DarkTonic.MasterAudio;
 using UnityEngine;
 using UnityEngine.Events;
 using Random = UnityEngine.Random;
@@ -91,7 +90,7 @@ public class OnlineLoadingSceneController:MonoBehaviour
         newBullet.SetSiblingIndex(playerPrefab.GetSiblingIndex());
 
         StickmanUpdater stickmanUpdater = newBullet.GetComponentInChildren<StickmanUpdater>(true);
-        stickmanUpdater.stickmanName = WeaponPref.getCurrentActiveWeapon().key;
+        stickmanUpdater.stickmanName = WeaponPref.getCurrentActiveWeapon().name;
 
         newBullet.GetComponentInChildren<DragConsoleController>(true).onDie.AddListener(onPlayerDie);
         // The old body is destroyed only once the new stickman has initialized, along with dead

@@ -63,11 +63,11 @@ public class OnlineSurvivalCommunicate
                 {
                     isFinishFight = true;
 
-                    int cfCoin = OnlineLoadingCommunicate.pairedInformation.winCoin;
+                    int cfCoin = OnlineLoadingCommunicate.pairedInformation.theirBetcoin;
                     int cfWinCoin = 0;
                     if (info0.win)
                     {
-                        // Win bonus scales with the bot ratio. For example, winCoin 100 and
+                        // Win bonus scales with the bot ratio. For example, theirBetcoin 100 and
                         // botWinRatio 30 give adCoin 70, so 170 coins are paid.
                         int adCoin = Mathf.RoundToInt((1f - FOnFindCompetitor.botWinRatio / 100f) * cfCoin);
                         cfWinCoin = cfCoin + adCoin;

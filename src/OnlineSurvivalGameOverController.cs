@@ -23,7 +23,7 @@ public class OnlineSurvivalGameOverController:MonoBehaviour
 
 	void Start ()
 	{
-		setValue (OnlineSurvivalSceneController.instance.serverCommunicate.information);
+		setValue (OnlineSurvivalSceneController.instance.serverCommunicate.finishInfo);
 
 		// Time.timeScale is global and survives scene loads, so play stays frozen after this panel
 		// until something sets it back.

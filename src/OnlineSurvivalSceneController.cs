@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
+using Target.MiniGame.OnlineMatch;
 
 public class OnlineSurvivalSceneController : MonoBehaviour
 {

@@ -64,7 +64,7 @@ public class PlayingSceneController : MonoBehaviour {
         go.SetSiblingIndex(playerPrefab.GetSiblingIndex());
         var stickmanUpdater = go.GetComponentInChildren<StickmanUpdater>(true);
         stickmanUpdater.stickmanName =
-            WeaponPref.getCurrentActiveWeapon().stickmanName;
+            WeaponPref.getCurrentActiveWeapon().name;
         var dragConsoleController =
             go.GetComponentInChildren<DragConsoleController>(true);
         dragConsoleController.onDie.AddListener(onPlayerDie);

@@ -16,22 +16,22 @@ public class UseWeaponKillEnemyArchievement : ArchievementInterface {
 
     public UseWeaponKillEnemyArchievement() { }
     public override string description() {
-        var weaponPros = WeaponPref.weaponPropertis[IdxWeaponInArchievement_ID.getValue()];
-        return string.Format(GameLanguage.getText("AchievementUseWeaponKillEnemy"), weaponPros.weaponName, NumberKill);
+        var weaponPros = WeaponPref.weapons[IdxWeaponInArchievement_ID.getValue()];
+        return string.Format(GameLanguage.getText("AchievementUseWeaponKillEnemy"), weaponPros.name, NumberKill);
     }
 
     public override void resetArchievement() {
         // At least one weapon must be owned, otherwise indexing an empty array below throws.
-        var weaponTaked = WeaponPref.weaponPropertis.Where(a => a.isTakeOwn()).ToArray();
-        var weaponNotTaked = WeaponPref.weaponPropertis.Where(a => !a.isTakeOwn()).ToArray();
+        var weaponTaked = WeaponPref.weapons.Where(a => a.isTakeOwn()).ToArray();
+        var weaponNotTaked = WeaponPref.weapons.Where(a => !a.isTakeOwn()).ToArray();
         var w = weaponTaked[UnityEngine.Random.Range(0, weaponTaked.Length)];
         // Range(0, 2) returns 0 or 1, so when unowned weapons exist there is an even chance of
-        // targeting the unowned weapon with the lowest advertisementID instead.
+        // targeting the unowned weapon with the lowest ID instead.
         if(weaponNotTaked.Length > 0 && UnityEngine.Random.Range(0, 2) == 0) {
-            w = weaponNotTaked.OrderBy(a => a.advertisementID).FirstOrDefault();
+            w = weaponNotTaked.OrderBy(a => a.ID).FirstOrDefault();
         }
         // The index is stored, not the weapon, so description() can look it up again later.
-        var index = WeaponPref.weaponPropertis.ToList().IndexOf(w);
+        var index = WeaponPref.weapons.ToList().IndexOf(w);
         IdxWeaponInArchievement_ID.setValue(index);
     }
 }

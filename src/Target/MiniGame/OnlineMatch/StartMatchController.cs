@@ -42,7 +42,7 @@ namespace Target.MiniGame.OnlineMatch
         void Start()
         {
             //친선 대전이라 이렇게 짰음..
-            text.text = FOnUsername.getUsername() + " <size=42>vs</size> " + OnlineLoadingCommunicate.pairedInformation.aei;
+            text.text = FOnUsername.getUsername() + " <size=42>vs</size> " + OnlineLoadingCommunicate.pairedInformation.competitorName;
         }
 
         /// <summary>

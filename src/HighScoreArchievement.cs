@@ -1,0 +1,17 @@
+/// <summary>
+/// Counts the rounds that beat the best score.
+/// </summary>
+public class HighScoreArchievement : ArchievementInterface
+{
+    public override string description()
+    {
+        return "Beat your best score " + NumberKill + " times";
+    }
+
+    public override void resetArchievement() { }
+
+    public void addHighScoreArchievement(int value)
+    {
+        CurrentKill.setValue(CurrentKill.getValue() + value);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The top players panel of the lobby; only its gameObject is shown.
+/// </summary>
+public class OnlineTopPlayerController : MonoBehaviour
+{
+}

@@ -119,6 +119,10 @@ namespace UnityEngine
                 return rect;
             }
             var c = (Component)Activator.CreateInstance(type, true);
+            // As Unity's serializer does, a serialized UnityEvent field left null gets an empty event.
+            foreach (var f in Cloner.Fields(type))
+                if (typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.GetValue(c) == null)
+                    f.SetValue(c, Activator.CreateInstance(f.FieldType));
             Attach(c);
             if (activeInHierarchy) Host.Awaken(c);
             return c;
@@ -128,7 +132,11 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
         public Component[] GetComponents(Type type) { return components.Where(type.IsInstanceOfType).ToArray(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+        /// <summary>As in Unity, the object it is called on is always searched, active or not; children only when active unless includeInactive.</summary>
+        public T GetComponentInChildren<T>(bool includeInactive = false)
+        {
+            return components.OfType<T>().Concat(transform.children.ToArray().SelectMany(c => c.gameObject.GetComponentsInChildren<T>(includeInactive))).FirstOrDefault();
+        }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();

@@ -77,6 +77,7 @@ namespace UnityEngine
             Time.timeScale = 1; Time.frameCount = 0; fixedAccumulator = 0;
             pressed.Clear(); keysDown.Clear(); mousePosition = Vector3.zero; isEditor = false;
             Screen.SetResolution(1080, 1920, true);
+            Advertisements.Advertisement.showResult = Advertisements.ShowResult.Finished;
         }
 
         /// <summary>Registers an object for Resources.Load by name. A game object becomes a prefab asset:

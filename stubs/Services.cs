@@ -5,11 +5,13 @@ using UnityEngine.Events;
 
 namespace UnityEngine.Advertisements
 {
-    // Stand-in for Unity Ads: every ad is ready once initialized and plays to the end.
+    // Stand-in for Unity Ads: every ad is ready once initialized and plays to the end (or ends as showResult says).
     public static class Advertisement
     {
         public static bool isInitialized, isShowing;
         public static int shownCount;
+        /// <summary>How the ads end (Host.Reset sets it back to Finished); tests may set Skipped or Failed.</summary>
+        public static ShowResult showResult = ShowResult.Finished;
         public static void Initialize(string gameId) { isInitialized = true; }
         public static bool IsReady(string placementId) { return isInitialized; }
         public static void Show(string placementId, ShowOptions options)
@@ -17,7 +19,7 @@ namespace UnityEngine.Advertisements
             isShowing = true;
             shownCount++;
             Debug.Log("Ad shown: " + placementId);
-            options.resultCallback(ShowResult.Finished);
+            options.resultCallback(showResult);
             isShowing = false;
         }
     }

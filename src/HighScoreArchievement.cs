@@ -8,6 +8,9 @@ public class HighScoreArchievement : ArchievementInterface
         return "Beat your best score " + NumberKill + " times";
     }
 
+    /// <summary>
+    /// Nothing to pick for the next round: setPicked has already set the progress back to 0.
+    /// </summary>
     public override void resetArchievement() { }
 
     public void addHighScoreArchievement(int value)

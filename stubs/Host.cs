@@ -204,7 +204,7 @@ namespace UnityEngine
         public static int frameCount;
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
@@ -276,7 +276,6 @@ namespace UnityEngine
         public static ILogger unityLogger { get; } = new Logger();
         static void Write(string text) { if (unityLogger.logEnabled) Console.Error.WriteLine(text); }
         public static void Log(object message) { Write(message?.ToString()); }
-        public static void LogWarning(object message) { Write("Warning: " + message); }
         public static void LogError(object message) { Write("Error: " + message); }
         public static void LogException(Exception exception) { Write("Exception: " + exception); }
     }

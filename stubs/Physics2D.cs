@@ -4,12 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+    public enum RigidbodyType2D { Dynamic = 0, Static = 2 }
 
     [Flags]
     public enum RigidbodyConstraints2D
     {
-        None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7
+        None = 0, FreezeAll = 7
     }
 
     public enum CapsuleDirection2D { Vertical = 0, Horizontal = 1 }
@@ -26,7 +26,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger;
         // The shape at scale s, as a box of half size `half` grown by the returned radius.
         internal abstract float Shape(Vector2 s, out Vector2 half);
     }
@@ -69,10 +68,7 @@ namespace UnityEngine
         public float min, max;
     }
 
-    public struct JointMotor2D
-    {
-        public float motorSpeed, maxMotorTorque;
-    }
+    public struct JointMotor2D { }
 
     public class Joint2D : Behaviour
     {
@@ -107,18 +103,15 @@ namespace UnityEngine
 
     public struct ContactPoint2D
     {
-        public Vector2 point, normal;
+        public Vector2 normal;
     }
 
-    // Built by the host: collider is the other one hit, otherCollider this object's own.
+    // Built by the host: collider is the other one hit.
     public class Collision2D
     {
-        public Collider2D collider, otherCollider;
-        public Rigidbody2D rigidbody;
+        public Collider2D collider;
         public Vector2 relativeVelocity;
         public ContactPoint2D[] contacts = new ContactPoint2D[0];
-        public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
-        public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
     }
 
     public static class Physics2D

@@ -199,7 +199,6 @@ namespace UnityEngine
     {
         internal static Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -250,7 +249,7 @@ namespace UnityEngine.SceneManagement
         public string name { get { return m_Name ?? ""; } internal set { m_Name = value; } }
     }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {

@@ -9,7 +9,6 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         public static bool isInitialized, isShowing;
-        public static int shownCount;
         /// <summary>How the ads end (Host.Reset sets it back to Finished); tests may set Skipped or Failed.</summary>
         public static ShowResult showResult = ShowResult.Finished;
         public static void Initialize(string gameId) { isInitialized = true; }
@@ -17,7 +16,6 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions options)
         {
             isShowing = true;
-            shownCount++;
             Debug.Log("Ad shown: " + placementId);
             options.resultCallback(showResult);
             isShowing = false;

@@ -7,22 +7,18 @@ namespace UnityEngine.UI
     public class Text : MonoBehaviour
     {
         public string text = "";
-        public Color color = Color.white;
     }
 
     public class Image : MonoBehaviour
     {
         public Sprite sprite;
         public float fillAmount = 1f;
-        public Color color = Color.white;
     }
 
     public class InputField : MonoBehaviour
     {
-        public string text = "";
-        [field: NonSerialized] public bool isFocused { get; private set; }
         public void Select() { }
-        public void ActivateInputField() { isFocused = true; }
+        public void ActivateInputField() { }
     }
 
     public class ScrollRect : MonoBehaviour
@@ -42,7 +38,7 @@ namespace UnityEngine
 
     public class AudioClip : Object { }
 
-    // Parameters only: bools and triggers are kept as 1/0, so a set trigger reads true through GetBool.
+    // Parameters only: bools are kept as 1/0.
     public class Animator : Behaviour
     {
         [NonSerialized] Dictionary<string, float> values;
@@ -50,23 +46,13 @@ namespace UnityEngine
         float Get(string name) => Values.TryGetValue(name, out float v) ? v : 0f;
         public void SetBool(string name, bool value) { Values[name] = value ? 1f : 0f; }
         public bool GetBool(string name) => Get(name) != 0f;
-        public void SetTrigger(string name) { SetBool(name, true); }
-        public void ResetTrigger(string name) { SetBool(name, false); }
-        public void SetInteger(string name, int value) { Values[name] = value; }
-        public int GetInteger(string name) => (int)Get(name);
-        public void SetFloat(string name, float value) { Values[name] = value; }
-        public float GetFloat(string name) => Get(name);
     }
 
     // Plays nothing; remembers the last clip it was asked to play.
     public class AudioSource : Behaviour
     {
         public float volume = 1f;
-        public AudioClip clip;
         [NonSerialized] public AudioClip lastPlayed;
-        [field: NonSerialized] public bool isPlaying { get; private set; }
-        public void Play() { lastPlayed = clip; isPlaying = true; }
-        public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { lastPlayed = clip; }
     }
 
@@ -78,7 +64,6 @@ namespace UnityEngine
         [NonSerialized] bool playing;
         void OnEnable() { Play(); }
         public void Play() { startTime = Time.time; playing = true; }
-        public void Stop() { playing = false; }
         public bool IsAlive() => IsAlive(true);
         public bool IsAlive(bool withChildren)
         {

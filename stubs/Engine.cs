@@ -155,14 +155,7 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            foreach (var go in Host.objects.ToArray())
-            {
-                if (!go.activeInHierarchy) continue;
-                if (name.Contains("/") ? go.transform.parent == null && name.TrimStart('/').StartsWith(go.name + "/") && go.transform.Find(name.TrimStart('/').Substring(go.name.Length + 1)) is Transform t && t.gameObject.activeInHierarchy
-                    : go.name == name)
-                    return name.Contains("/") ? go.transform.Find(name.TrimStart('/').Substring(go.name.Length + 1)).gameObject : go;
-            }
-            return null;
+            return Host.objects.ToArray().FirstOrDefault(go => go.activeInHierarchy && go.name == name);
         }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver)

@@ -136,18 +136,10 @@ namespace UnityEngine
             return hits.ToArray();
         }
 
-        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true)
+        public static void IgnoreCollision(Collider2D a, Collider2D b)
         {
-            if (ignore)
-            {
-                ignored.Add((a, b));
-                ignored.Add((b, a));
-            }
-            else
-            {
-                ignored.Remove((a, b));
-                ignored.Remove((b, a));
-            }
+            ignored.Add((a, b));
+            ignored.Add((b, a));
         }
 
         public static bool GetIgnoreCollision(Collider2D a, Collider2D b) => ignored.Contains((a, b));

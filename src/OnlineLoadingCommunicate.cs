@@ -15,6 +15,8 @@ public class OnlineLoadingCommunicate :MonoBehaviour
 	};
 	void Start ()
 	{
+		// A result panel leaves play frozen; matchmaking waits in game time, so set it running again.
+		Time.timeScale = 1;
 		FOnFindCompetitor.findCompetitor (new FOnFindCompetitor.FindCompetitorInformation ()
 			{
 				betType = betType,

@@ -25,8 +25,7 @@ public class OnlineSurvivalGameOverController:MonoBehaviour
 	{
 		setValue (OnlineSurvivalSceneController.instance.serverCommunicate.finishInfo);
 
-		// Time.timeScale is global and survives scene loads, so play stays frozen after this panel
-		// until something sets it back.
+		// Play stays frozen while this panel shows; the Loading scene sets it running again.
 		Time.timeScale = 0;
 	}
 

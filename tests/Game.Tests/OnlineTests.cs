@@ -301,6 +301,13 @@ public class OnlineTests
         Assert.Equal(1900, GamePref.getCoin());
         Assert.Equal(new[] { "You win", "Robin", "3", "1", "Donaln Trump", "1", "1900" },
             new[] { over.title, over.playerName, over.playerScore, over.playerHeadshot, over.competitorName, over.competitorScore, over.betCoin }.Select(t => t.text));
+
+        over.replayButton();
+        Host.Frame();
+        Assert.Equal("Loading", Scene);
+        Kit.RunUntil(() => Scene != "Loading");
+        Assert.Equal("Countdown", Scene);
+        Assert.Equal(0, GamePref.getCoin());
     }
 
     [Fact]

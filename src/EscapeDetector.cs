@@ -6,6 +6,9 @@ using System.Collections.Generic;
 public class EscapeDetector : MonoBehaviour
 {
     public static List<EscapeDetector> escapers = new List<EscapeDetector>();
+    // The frame whose press was last handled, so a listener beneath one that closed itself in that
+    // frame does not hear the same press.
+    static int handledFrame = -1;
     public UnityEvent onEscape = new UnityEvent();
 
     public int invokeOrder;
@@ -32,8 +35,9 @@ public class EscapeDetector : MonoBehaviour
     void Update()
     {
         // Only that last listener reacts, so one Escape press fires a single handler.
-        if (Input.GetKeyDown(KeyCode.Escape) && escapers[escapers.Count - 1] == this)
+        if (Input.GetKeyDown(KeyCode.Escape) && escapers[escapers.Count - 1] == this && handledFrame != Time.frameCount)
         {
+            handledFrame = Time.frameCount;
             onEscape.Invoke();
         }
     }

@@ -65,7 +65,8 @@ namespace UnityEngine
             for (int i = Mathf.CeilToInt(seconds / frame - 0.001f); i > 0; i--) Frame(frame);
         }
 
-        /// <summary>Empties the scene, PlayerPrefs, the registered assets, time and input.</summary>
+        /// <summary>Empties the scene, PlayerPrefs, the registered assets, time and input; the frame count
+        /// runs on, as Unity's does.</summary>
         public static void Reset()
         {
             foreach (var go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
@@ -74,7 +75,7 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             SceneManagement.SceneManager.Clear();
             Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0;
-            Time.timeScale = 1; Time.frameCount = 0; fixedAccumulator = 0;
+            Time.timeScale = 1; fixedAccumulator = 0;
             pressed.Clear(); keysDown.Clear(); mousePosition = Vector3.zero; isEditor = false;
             Screen.SetResolution(1080, 1920, true);
             Advertisements.Advertisement.showResult = Advertisements.ShowResult.Finished;

@@ -171,9 +171,11 @@ public class SmallPartsTests
     [Fact]
     public void J24_EscapeClosesOnlyTheTopPopup()
     {
+        // The popup's object comes first, so its Update runs before the menu's: when it closes
+        // itself, the menu beneath must not hear the same press.
         int menuEscapes = 0;
-        Kit.Add<EscapeDetector>("Menu").onEscape.AddListener(() => menuEscapes++);
         var popup = Kit.Go("Popup", null, false);
+        Kit.Add<EscapeDetector>("Menu").onEscape.AddListener(() => menuEscapes++);
         var popupEscape = popup.AddComponent<EscapeDetector>();
         popupEscape.invokeOrder = 1;
         popupEscape.onEscape.AddListener(() => popup.SetActive(false));

@@ -52,11 +52,16 @@ public abstract class ArchievementInterface : ScriptableObject
     }
 
     /// <summary>
-    /// Claims the reward: grants the coins, marks today and starts the next round from 0.
+    /// Claims the reward: grants the coins (the coin labels count to them), marks today and starts
+    /// the next round from 0.
     /// </summary>
     public void setPicked()
     {
         GamePref.addCoin(rewardCoin);
+        foreach (var coinController in FindObjectsOfType<CoinController>())
+        {
+            coinController.updateUI(0, 0.6f);
+        }
         pickedDay.setValue(today);
         CurrentKill.setValue(0);
         resetArchievement();

@@ -324,6 +324,11 @@ public class ShopTests
             item.tick = Kit.Go("Tick", item.transform).transform;
             return item;
         }).ToArray();
+        return CoinLabel();
+    }
+
+    static Text CoinLabel()
+    {
         var coins = Kit.Label("Coins", Kit.Canvas().transform, "0");
         coins.gameObject.AddComponent<TextValueCountTo>();
         coins.gameObject.AddComponent<CoinController>();
@@ -445,6 +450,7 @@ public class ShopTests
         list.archievementList = new[] { saved[0], saved[1], new ArchievementList.ArchievementEntry { type = 1, archievementInterface = next } };
         try
         {
+            var coins = CoinLabel();
             var button = AchievementScene();
             button.showAchievement();
             Host.Frame();
@@ -455,6 +461,8 @@ public class ShopTests
             weapon.CurrentKill.setValue(12);
             rows[1].claim();
             Assert.True(GamePref.getCoin() == 1000 && weapon.CurrentKill.getValue() == 0 && !On(rows[1]) && On(rows[2]));
+            Host.Run(1f);
+            Assert.Equal("1000", coins.text);
             Assert.Equal(new[] { "2", "Beat your best score 1 times" }, new[] { Txt(rows[2], "Order"), Txt(rows[2], "Description") });
             int id = weapon.IdxWeaponInArchievement_ID.getValue();
             Assert.InRange(id, 0, 1);

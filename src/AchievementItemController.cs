@@ -45,8 +45,8 @@ public class AchievementItemController : MonoBehaviour {
         ach.archievementInterface.setPicked();
         UpdateView();
         // The parent list and every achievement button redraw after a claim so none of them show
-        // stale state.
-        GetComponentInParent<ArchievementController>().UpdateView();
+        // stale state. The lookup starts at the parent, which stays active while this item hides.
+        transform.parent.GetComponentInParent<ArchievementController>().UpdateView();
         AchievementButtonController.UpdateButton();
     }
 }

@@ -46,7 +46,7 @@ public class ActualizationChildPrefabs : MonoBehaviour
 			Destroy (up);
 		}
 		childG.name = "[U] " + prefabT.name + "_" + name;
-		childG.localScale = new Vector2 (1, 1);
+		childG.localScale = new Vector3 (1, 1, 1);
 		childG.SetSiblingIndex (childT.GetSiblingIndex ());
 
 		RectTransform pRT = childT.GetComponent<RectTransform> ();

@@ -23,8 +23,9 @@ public class AdManager : MonoBehaviour {
    }
 
    void Awake() {
-      // A later copy destroys itself, so Initialize runs only once.
-      if (AdManager.instance) {
+      // A later copy destroys itself, so Initialize runs only once. The instance may already be
+      // this object, when the accessor found it before this Awake ran.
+      if (AdManager.instance && AdManager.instance != this) {
          Destroy(gameObject);
       } else {
          AdManager.instance = this;

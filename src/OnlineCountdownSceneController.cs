@@ -272,7 +272,7 @@ public class OnlineCountdownSceneController : MonoBehaviour {
 
 		// Respawn after 2 s, unless the match has already ended.
 		StartCoroutine(delayCoroutine(() => {
-			generatePlayer();
+			if (playing) generatePlayer();
 		}, 2f));
 	}
 
@@ -349,9 +349,10 @@ public class OnlineCountdownSceneController : MonoBehaviour {
 		
 		hasTwoStickman = true;
 		
-		var twoStickmanTransform = GameObject.Find("TwoAutomaticStickman").transform;
+		var twoStickmanObject = GameObject.Find("TwoAutomaticStickman");
 		
-		if (twoStickmanTransform == null) return;
+		if (twoStickmanObject == null) return;
+		var twoStickmanTransform = twoStickmanObject.transform;
 
 		var automaticSpawn = FindObjectOfType<AutomaticSpawnController>();
 		var automaticSpawnNew = cloneSpawner(automaticSpawn);

@@ -32,7 +32,8 @@ public class OnlineSelectNameController : MonoBehaviour
 		show ();
 
 		var newAction = action;
-		// Every startPopup call adds one more listener, and none is ever removed.
+		// The listener an earlier startPopup added is replaced, so OK runs only this action.
+		onOKButton.RemoveAllListeners ();
 		onOKButton.AddListener ((string obj)=>
 			{
 				newAction(obj);

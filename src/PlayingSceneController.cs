@@ -399,10 +399,11 @@ public class PlayingSceneController : MonoBehaviour {
         }
 
         twoAutomatic = true;
-        var automatic1Root = GameObject.Find("TwoAutomaticStickman").transform;
-        if (automatic1Root == null) {
+        var automatic1Object = GameObject.Find("TwoAutomaticStickman");
+        if (automatic1Object == null) {
             return;
         }
+        var automatic1Root = automatic1Object.transform;
 
         // The clone takes deadLine2's placement and its copy takes deadLine1's. The original
         // component goes at once, its object after 10 s.

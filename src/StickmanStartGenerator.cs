@@ -185,7 +185,7 @@ public class StickmanStartGenerator : MonoBehaviour
             HingeJoint2D j = g.GetComponent<HingeJoint2D>();
             RectTransform cap = g.transform.Find(colliderName).GetComponent<RectTransform>();
             JointAngleLimits2D l = j.limits;
-            float angle = getZAngle(cap.localRotation.z, cap.localRotation.eulerAngles.z);
+            float angle = getZAngle(Mathf.Cos(cap.localRotation.eulerAngles.z / 2 * Mathf.Deg2Rad), cap.localRotation.eulerAngles.z);
             l.min += angle;
             l.max += angle;
             j.limits = l;

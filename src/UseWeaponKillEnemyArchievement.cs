@@ -8,11 +8,20 @@ using UnityEngine;
 /// </summary>
 [CreateAssetMenu(fileName = "UseWeaponKillEnemyArchievement", menuName = "StickmanArcher/Achievement_UseWeaponKillEnemyArchievement", order = 1)]
 public class UseWeaponKillEnemyArchievement : ArchievementInterface {
-    /// <summary>
-    /// Not saved into the asset; the chosen weapon index lives only in the preference.
-    /// </summary>
     [NonSerialized]
-    public GameIntegerPreference IdxWeaponInArchievement_ID = new GameIntegerPreference("Achievement_WeaponID", 0);
+    GameIntegerPreference m_idxWeapon;
+    /// <summary>
+    /// Not saved into the asset; the chosen weapon index lives only in the preference, keyed by
+    /// the object's name like the progress.
+    /// </summary>
+    public GameIntegerPreference IdxWeaponInArchievement_ID {
+        get {
+            if (m_idxWeapon == null) {
+                m_idxWeapon = new GameIntegerPreference(name + ".weaponID", 0);
+            }
+            return m_idxWeapon;
+        }
+    }
 
     public UseWeaponKillEnemyArchievement() { }
     public override string description() {

@@ -14,6 +14,7 @@ namespace UnityEngine.Events
         [NonSerialized] List<Delegate> calls = new List<Delegate>();
         internal void AddCall(Delegate call) { calls.Add(call); }
         internal void RemoveCall(Delegate call) { calls.Remove(call); }
+        public void RemoveAllListeners() { calls.Clear(); }
         // A snapshot, so listeners may add or remove listeners while the event runs.
         internal Delegate[] Snapshot() { return calls.ToArray(); }
     }

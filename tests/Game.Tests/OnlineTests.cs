@@ -58,6 +58,7 @@ public class OnlineTests
             else survival = go.AddComponent<OnlineSurvivalSceneController>();
             go.AddComponent<LoadInitializedValue>();
             var prefab = Kit.PlayerTemplate(root);
+            Kit.Go("StickmanMovePoint", prefab);
             var barrier = Kit.Go("Barrier", root, false).transform;
             barrier.gameObject.AddComponent<Animator>();
             bar = Kit.Add<Text>("Score Bar", root);
@@ -139,6 +140,11 @@ public class OnlineTests
         Assert.True(lobby.selectModeView.gameObject.activeSelf);
         Assert.True(lobby.playerRecord.gameObject.activeSelf);
         Assert.True(lobby.topPlayer.gameObject.activeSelf);
+        string again = null;
+        name.startPopup(value => again = value);
+        name.inputField.text = "Robin Hood";
+        name.OK();
+        Assert.True(again == "Robin Hood" && FOnUsername.getUsername() == "Robin");
 
         Load("Select Play Mode");
         Assert.False(lobby.selectNameView.gameObject.activeSelf);
@@ -349,7 +355,12 @@ public class OnlineTests
     {
         Pair(Mode.Countdown, 1000);
         Begin(match.startMatch);
-        Hit(true);
+        bool again = false;
+        match.startMatch.startCount(() => again = true);
+        Begin(match.startMatch);
+        Assert.True(again);
+        for (int hit = 0; hit < 20; hit++) Hit(true);
+        Assert.Equal("40", match.scoreView.playerScore.text);
         Assert.NotNull(GameObject.Find("Countdown Server Simulator"));
         match.backButton();
         Host.Frame();

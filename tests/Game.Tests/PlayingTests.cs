@@ -231,7 +231,7 @@ public class PlayingTests
         var cap = Kit.Go("TTTTTTTT", body.transform).GetComponent<RectTransform>();
         cap.sizeDelta = new Vector2(10, 40);
         cap.pivot = Vector2.zero;
-        var hinges = new[] { 30f, -30f }.Select(angle =>
+        var hinges = new[] { 30f, -30f, 350f }.Select(angle =>
         {
             var h = Kit.Go("Limb" + angle, root.transform).AddComponent<HingeJoint2D>();
             h.gameObject.AddComponent<Rigidbody2D>();
@@ -247,12 +247,12 @@ public class PlayingTests
 
         var capsule = cap.GetComponent<CapsuleCollider2D>();
         Assert.True(capsule.size == new Vector2(50, 40) && capsule.offset == new Vector2(5, 20));
-        Assert.Equal(4, gen.colliders.Length);
+        Assert.Equal(5, gen.colliders.Length);
         foreach (var a in gen.colliders)
             foreach (var b in gen.colliders)
                 Assert.Equal(a != b, Physics2D.GetIgnoreCollision(a, b));
         Func<HingeJoint2D, string> limits = h => Math.Round(h.limits.min) + ".." + Math.Round(h.limits.max);
-        Assert.Equal(new[] { "10..50", "-50..-10" }, hinges.Select(limits));
+        Assert.Equal(new[] { "10..50", "-50..-10", "-30..10" }, hinges.Select(limits));
 
         Assert.True(gen.applyAspect("normal"));
         Assert.Equal("-20..20", limits(hinges[0]));

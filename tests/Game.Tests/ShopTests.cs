@@ -447,6 +447,9 @@ public class ShopTests
         var next = ScriptableObject.CreateInstance<HighScoreArchievement>();
         next.name = "Next"; next.rewardCoin = 50; next.NumberKill = 1;
         var weapon = (UseWeaponKillEnemyArchievement)saved[1].archievementInterface;
+        var other = ScriptableObject.CreateInstance<UseWeaponKillEnemyArchievement>();
+        other.name = "Other";
+        other.IdxWeaponInArchievement_ID.setValue(WeaponPref.weapons.Length - 1);
         list.archievementList = new[] { saved[0], saved[1], new ArchievementList.ArchievementEntry { type = 1, archievementInterface = next } };
         try
         {
@@ -466,6 +469,7 @@ public class ShopTests
             Assert.Equal(new[] { "2", "Beat your best score 1 times" }, new[] { Txt(rows[2], "Order"), Txt(rows[2], "Description") });
             int id = weapon.IdxWeaponInArchievement_ID.getValue();
             Assert.InRange(id, 0, 1);
+            Assert.Equal(WeaponPref.weapons.Length - 1, other.IdxWeaponInArchievement_ID.getValue());
             Assert.Equal("Kill 10 enemies with " + WeaponPref.weapons[id].name, weapon.description());
 
             rows[2].claim();
@@ -478,7 +482,10 @@ public class ShopTests
     [Fact]
     public void J19_AdManagerKeepsOneInstanceAndAFinishedAdRevivesAndRewards()
     {
-        var ads = Kit.Add<AdManager>("Ads");
+        var go = Kit.Go("Ads", null, false);
+        go.AddComponent<ReadsAdsOnAwake>();
+        var ads = go.AddComponent<AdManager>();
+        go.SetActive(true);
         var copy = Kit.Add<AdManager>("Ads copy");
         Host.Frame();
         Assert.True(copy == null);
@@ -529,4 +536,10 @@ public class ShopTests
         Screen.SetResolution(480, 800, true);
         Assert.Equal(64f, GlobalFunction.GetBannerAdsPixelHeight());
     }
+}
+
+// A script whose Awake reads the ad accessor before AdManager's own Awake has run.
+class ReadsAdsOnAwake : MonoBehaviour
+{
+    void Awake() { Assert.NotNull(AdManager.bad); }
 }

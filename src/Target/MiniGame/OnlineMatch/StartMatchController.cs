@@ -50,7 +50,9 @@ namespace Target.MiniGame.OnlineMatch
         /// </summary>
         public void startCount(Action start)
         {
-            // Each call adds another listener, and startGame runs them all together.
+            // Each call adds another listener, and startGame runs them all together. A count after
+            // startGame has run starts a new event.
+            if (onStartCompleted == null) onStartCompleted = new UnityEvent();
             onStartCompleted.AddListener(() => start());
             gameObject.SetActive(true);
         }
@@ -61,7 +63,7 @@ namespace Target.MiniGame.OnlineMatch
 
             onStartCompleted.Invoke();
             // Set to null after invoking, so later startGame calls return early and the listeners
-            // run at most once.
+            // run at most once; the next startCount creates it again.
             onStartCompleted = null;
         }
 

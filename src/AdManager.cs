@@ -13,7 +13,7 @@ public class AdManager : MonoBehaviour {
    /// If read before any Awake has run, this searches the scene instead; it returns null when no
    /// AdManager exists.
    /// </summary>
-   public static AdManager bad {
+   public static AdManager Instance {
       get {
          if (AdManager.instance == null) {
             AdManager.instance = FindObjectOfType<AdManager>();
@@ -29,7 +29,7 @@ public class AdManager : MonoBehaviour {
          Destroy(gameObject);
       } else {
          AdManager.instance = this;
-         Advertisement.Initialize(GlobalVariable.afv);
+         Advertisement.Initialize(GlobalVariable.adsGameId);
          DontDestroyOnLoad(gameObject);
       }
    }

@@ -19,7 +19,7 @@ public static class FOnUsername
     }
 
     private static string cachedId;
-    public static string bhp
+    public static string userID
     {
         get
         {

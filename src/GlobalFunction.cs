@@ -46,7 +46,7 @@ public static class GlobalFunction {
    #region You need ad
    public static void saveMeRequest(UnityEvent onSuccess, UnityEvent onFail) {
       // No placement id is passed, so the default placement is used.
-      AdManager.bad.ShowAd(onSuccess, onFail);
+      AdManager.Instance.ShowAd(onSuccess, onFail);
    }
    #endregion
 
@@ -68,7 +68,7 @@ public static class GlobalFunction {
 
    #region VideoRewardValue
    public static void itemVideoRewardAds(Action onShow, Action<bool> callback) {
-      AdManager.bad.ShowAd(onShow, callback);
+      AdManager.Instance.ShowAd(onShow, callback);
    }
    #endregion
 

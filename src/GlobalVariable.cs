@@ -1,5 +1,5 @@
 public static class GlobalVariable
 {
     // The ad service's game id; the real one is not known, so it is left empty.
-    public static string afv = "";
+    public static string adsGameId = "";
 }

@@ -489,7 +489,7 @@ public class ShopTests
         var copy = Kit.Add<AdManager>("Ads copy");
         Host.Frame();
         Assert.True(copy == null);
-        Assert.Same(ads, AdManager.bad);
+        Assert.Same(ads, AdManager.Instance);
 
         var saveMe = Kit.Add<SaveMeMenuController>("Save Me", Kit.Canvas().transform);
         int revived = 0;
@@ -541,5 +541,5 @@ public class ShopTests
 // A script whose Awake reads the ad accessor before AdManager's own Awake has run.
 class ReadsAdsOnAwake : MonoBehaviour
 {
-    void Awake() { Assert.NotNull(AdManager.bad); }
+    void Awake() { Assert.NotNull(AdManager.Instance); }
 }

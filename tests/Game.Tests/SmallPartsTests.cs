@@ -536,18 +536,18 @@ public class SmallPartsTests
         FOnUsername.setUsername("Robin");
         Assert.Equal("Robin", FOnUsername.getUsername());
 
-        string id = FOnUsername.bhp;
+        string id = FOnUsername.userID;
         Assert.Matches(new Regex("^[A-Z0-9]{12}$"), id);
-        Assert.Equal(id, FOnUsername.bhp);
+        Assert.Equal(id, FOnUsername.userID);
         cache.SetValue(null, null);
-        Assert.Equal(id, FOnUsername.bhp);
+        Assert.Equal(id, FOnUsername.userID);
 
         cache.SetValue(null, null);
         PlayerPrefs.SetString("OnlineUsernameID", "");
-        string fresh = FOnUsername.bhp;
+        string fresh = FOnUsername.userID;
         Assert.Matches(new Regex("^[A-Z0-9]{12}$"), fresh);
         cache.SetValue(null, null);
-        Assert.Equal(fresh, FOnUsername.bhp);
+        Assert.Equal(fresh, FOnUsername.userID);
     }
 
     [Fact]

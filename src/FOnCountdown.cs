@@ -30,8 +30,7 @@ public static class FOnCountdown
     }
 
     /// <summary>
-    /// countFinish (the count ended) and playerExit (the player quit) are handed over by meaning:
-    /// the simulation's 4th ref is its sudden-exit handler and its 6th its check-paid handler.
+    /// The simulation takes the player-exit handler 4th and the count-finish handler 6th.
     /// </summary>
     public static void StartGame(Action<CountdownStartInformation> start, ref Action<PlayerAddScoreInformation> addScore,
         Action<CompetitorScoreInformation> competitorScore, ref Action countFinish,

@@ -12,7 +12,7 @@ public class FOnCountdownSimulation : MonoBehaviour {
 	#region Public
 
 	/// <summary>
-	/// Hands the player-score, sudden-exit and check-paid handlers back through ref parameters.
+	/// Hands the player-score, sudden-exit and count-finish handlers back through ref parameters.
 	/// They share the locals declared below, so totals build up across calls until the finish
 	/// handler reads them.
 	/// </summary>
@@ -22,7 +22,7 @@ public class FOnCountdownSimulation : MonoBehaviour {
         Action<FOnCountdown.CompetitorScoreInformation> onCompetitorAddScore,
         ref Action onPlayerExitSuddenly,
         Action<FOnCountdown.CountdownFinishInformation> onCountdownFinish,
-        ref Action onCheckPaid,
+        ref Action onCountFinish,
         Action onNetworkFailure)
 	{
 		onCountdownStart(new FOnCountdown.CountdownStartInformation { RemainingTime = 1.0f });
@@ -55,7 +55,7 @@ public class FOnCountdownSimulation : MonoBehaviour {
 			);
 		}
 
-		onCheckPaid = () =>
+		onCountFinish = () =>
 		{
 			Debug.Log ("Push to server: Countdown completed");
 			onCountdownFinish(new FOnCountdown.CountdownFinishInformation { 
@@ -96,7 +96,7 @@ public class FOnCountdownSimulation : MonoBehaviour {
         Action<FOnCountdown.CompetitorScoreInformation> onCompetitorAddScore, 
         ref Action onPlayerExitSuddenly,
         Action<FOnCountdown.CountdownFinishInformation> onCountdownFinish, 
-        ref Action onCheckPaid,
+        ref Action onCountFinish,
         Action onNetworkFailure)
 	{
 		var go = new GameObject("Countdown Server Simulator");
@@ -105,6 +105,6 @@ public class FOnCountdownSimulation : MonoBehaviour {
         // it.
         DontDestroyOnLoad(fcs.gameObject);
         fcs._StartGame(onCountdownStart, ref onPlayerAddScore, onCompetitorAddScore, ref onPlayerExitSuddenly,
-            onCountdownFinish, ref onCheckPaid, onNetworkFailure);
+            onCountdownFinish, ref onCountFinish, onNetworkFailure);
 	}
 }

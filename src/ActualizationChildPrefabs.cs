@@ -82,13 +82,13 @@ public class ActualizationChildPrefabs : MonoBehaviour
 		for (int i = 0; i < _childT.childCount; i++) {
 			// Removal is deferred, keeping childCount and child indexes stable while this loop
 			// runs.
-			StartCoroutine (Start (0.2f, _childT.GetChild (i).gameObject));
+			StartCoroutine (destroyAfter (0.2f, _childT.GetChild (i).gameObject));
 		}
 	}
 
 
 
-	IEnumerator Start (float timeout, GameObject go)
+	IEnumerator destroyAfter (float timeout, GameObject go)
 	{
 		yield return new WaitForSeconds (timeout);
 		DestroyImmediate (go);

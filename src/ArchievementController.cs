@@ -48,16 +48,16 @@ public class ArchievementController : MonoBehaviour
             // today, that group's visibility is left unchanged.
             var filteredArchievements = items.Where(a => ArchievementList.getInstance().archievementList[a.achievementID].type == ArchievementList.getInstance().archievementList[i].type)
                 .ToArray();
-            var bService = filteredArchievements.Where(a => ! ArchievementList.getInstance().archievementList[a.achievementID].archievementInterface.isPickedRewardToday())
+            var unpicked = filteredArchievements.Where(a => ! ArchievementList.getInstance().archievementList[a.achievementID].archievementInterface.isPickedRewardToday())
                 .ToArray();
 
-            if(bService.Length > 0)
+            if(unpicked.Length > 0)
             {
-                bService[0].gameObject.SetActive(true);
-                bService[0].UpdateView();
-                for(var j = 1; j < bService.Length; j ++)
+                unpicked[0].gameObject.SetActive(true);
+                unpicked[0].UpdateView();
+                for(var j = 1; j < unpicked.Length; j ++)
                 {
-                    bService[j].gameObject.SetActive(false);
+                    unpicked[j].gameObject.SetActive(false);
                 }
             }
         }

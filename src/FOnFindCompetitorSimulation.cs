@@ -28,7 +28,7 @@ public class FOnFindCompetitorSimulation : MonoBehaviour {
             stopAllConnection();
         };
 
-        var temp = 6572;
+        var competitorCoin = 6572;
         // After 3 seconds the pairing is reported and the object destroyed. Calling the cancel
         // handler first destroys it earlier, so the pending pairing never fires.
         this.delay(() =>
@@ -36,7 +36,7 @@ public class FOnFindCompetitorSimulation : MonoBehaviour {
         		testOnPaired(new FOnFindCompetitor.PairedInformation
 					{
 						competitorName = "Donaln Trump",
-						theirBetcoin = getBetcoin(testInfo.betType, myCoin, temp)
+						theirBetcoin = getBetcoin(testInfo.betType, myCoin, competitorCoin)
 					});
                 stopAllConnection();
             },3

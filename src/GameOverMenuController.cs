@@ -4,16 +4,16 @@ using UnityEngine.UI;
 public class GameOverMenuController : MonoBehaviour
 {
     AudioSource player;
-    AudioClip cap;
-    AudioClip aladin;
+    AudioClip winClip;
+    AudioClip loseClip;
     
     void Awake()
     {
        
         player=gameObject.AddComponent<AudioSource>();
         player.volume=1;
-        cap=Resources.Load<AudioClip>("win");
-        aladin=Resources.Load<AudioClip>("thua");
+        winClip=Resources.Load<AudioClip>("win");
+        loseClip=Resources.Load<AudioClip>("thua");
     }
     void Start()
     {
@@ -29,11 +29,11 @@ public class GameOverMenuController : MonoBehaviour
         // Activating first runs Awake if the object starts inactive, so the audio source exists
         // before PlayOneShot.
         gameObject.SetActive(true);
-            var srcore = transform.Find("Param/Score/Value").GetComponent<Text>();
+            var scoreTxt = transform.Find("Param/Score/Value").GetComponent<Text>();
             var bestTxt = transform.Find("Param/Best/Value").GetComponent<Text>();
             var coinTxt = transform.Find("Param/Coin").GetComponentInChildren<Text>();
 
-            srcore.text = score.ToString();
+            scoreTxt.text = score.ToString();
             // Shows the record including this round: score 120, best 100 shows 120.
             bestTxt.text = Mathf.Max(score, best).ToString();
             coinTxt.text = coins.ToString();
@@ -41,7 +41,7 @@ public class GameOverMenuController : MonoBehaviour
             var firework = transform.Find("Firework");
             // Only a strictly higher score is a record; a tie plays the lose clip without
             // fireworks.
-            player.PlayOneShot(score>best?cap:aladin);
+            player.PlayOneShot(score>best?winClip:loseClip);
             if (score > best)
             {
                 firework.gameObject.SetActive(true);

@@ -393,14 +393,14 @@ public class OnlineCountdownSceneController : MonoBehaviour {
 
 	static void updateSameSize(Transform size, Transform target) {
 		// target needs a RectTransform. Anchors and offsets are copied only when size has one.
-		var rest = size.GetComponent<RectTransform>();
-		var rsest = target.GetComponent<RectTransform>();
+		var sizeRect = size.GetComponent<RectTransform>();
+		var targetRect = target.GetComponent<RectTransform>();
 		
-		if (rest != null) {
-			rsest.offsetMax = rest.offsetMax;
-			rsest.offsetMin = rest.offsetMin;
-			rsest.anchorMin = rest.anchorMin;
-			rsest.anchorMax = rest.anchorMax;
+		if (sizeRect != null) {
+			targetRect.offsetMax = sizeRect.offsetMax;
+			targetRect.offsetMin = sizeRect.offsetMin;
+			targetRect.anchorMin = sizeRect.anchorMin;
+			targetRect.anchorMax = sizeRect.anchorMax;
 		}
 		target.position = size.position;
 		target.localRotation = size.localRotation;

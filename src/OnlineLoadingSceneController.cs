@@ -84,15 +84,15 @@ public class OnlineLoadingSceneController:MonoBehaviour
             return;
         }
 
-        Transform newBullet = Instantiate(playerPrefab, playerPrefab.parent, false);
+        Transform newPlayer = Instantiate(playerPrefab, playerPrefab.parent, false);
         // The clone takes the template's sibling index, so it draws in the same order as the
         // template.
-        newBullet.SetSiblingIndex(playerPrefab.GetSiblingIndex());
+        newPlayer.SetSiblingIndex(playerPrefab.GetSiblingIndex());
 
-        StickmanUpdater stickmanUpdater = newBullet.GetComponentInChildren<StickmanUpdater>(true);
+        StickmanUpdater stickmanUpdater = newPlayer.GetComponentInChildren<StickmanUpdater>(true);
         stickmanUpdater.stickmanName = WeaponPref.getCurrentActiveWeapon().name;
 
-        newBullet.GetComponentInChildren<DragConsoleController>(true).onDie.AddListener(onPlayerDie);
+        newPlayer.GetComponentInChildren<DragConsoleController>(true).onDie.AddListener(onPlayerDie);
         // The old body is destroyed only once the new stickman has initialized, along with dead
         // stickmen on the "StickmanA" layer.
         stickmanUpdater.onInitialized.AddListener(() =>
@@ -101,8 +101,8 @@ public class OnlineLoadingSceneController:MonoBehaviour
                 {
                     Destroy(player.transform.parent
                         .parent.gameObject);
-                    var AI = FindObjectsOfType<StickmanArcherController>();
-					foreach(var j in AI)
+                    var archers = FindObjectsOfType<StickmanArcherController>();
+					foreach(var j in archers)
 					{
 						if(!j.alive && j.gameObject.layer==LayerMask.NameToLayer("StickmanA"))
 						{
@@ -118,9 +118,9 @@ public class OnlineLoadingSceneController:MonoBehaviour
                 }
                 firstGenerated = false;
             });
-        newBullet.gameObject.SetActive(true);
+        newPlayer.gameObject.SetActive(true);
 
-        playingStickman = newBullet;
+        playingStickman = newPlayer;
     }
 
 	public void playerArrowHit(float damage,ArrowController bullet,Collision2D col)
@@ -242,10 +242,10 @@ public class OnlineLoadingSceneController:MonoBehaviour
 		moveScript.speed = 120;
 		moveScript.loopType = iTween.LoopType.pingPong;
 		
-		Transform knifeTarget = stickmanUpdater.transform.parent.Find ("StickmanMovePoint");
+		Transform movePoint = stickmanUpdater.transform.parent.Find ("StickmanMovePoint");
 		// The move point takes the stickman's current x and keeps its own y and z.
-		knifeTarget.position = new Vector3 (stickmanUpdater.transform.position.x, knifeTarget.position.y, knifeTarget.position.z);
-		moveScript.points = knifeTarget;
+		movePoint.position = new Vector3 (stickmanUpdater.transform.position.x, movePoint.position.y, movePoint.position.z);
+		moveScript.points = movePoint;
 
 		stickmanUpdater.onDie.AddListener(()=>
 			{
@@ -358,21 +358,21 @@ public class OnlineLoadingSceneController:MonoBehaviour
 		return UniGOFunc.CopyComponent (spawn, newGameObj.gameObject);
 	}
 
-	static void updateSameSize(Transform parent,Transform child)
+	static void updateSameSize(Transform size,Transform target)
 	{
-		RectTransform rt = parent.GetComponent<RectTransform> ();
-		RectTransform child_rt = child.GetComponent<RectTransform> ();
+		RectTransform sizeRect = size.GetComponent<RectTransform> ();
+		RectTransform targetRect = target.GetComponent<RectTransform> ();
 
-		if (rt != null)
+		if (sizeRect != null)
 		{
-			child_rt.offsetMax = rt.offsetMax;
-			child_rt.offsetMin = rt.offsetMin;
-			child_rt.anchorMin = rt.anchorMin;
-			child_rt.anchorMax = rt.anchorMax;
+			targetRect.offsetMax = sizeRect.offsetMax;
+			targetRect.offsetMin = sizeRect.offsetMin;
+			targetRect.anchorMin = sizeRect.anchorMin;
+			targetRect.anchorMax = sizeRect.anchorMax;
 		}
-		child.position = parent.position;
-		child.localRotation = parent.localRotation;
-		child.localScale = parent.localScale;
+		target.position = size.position;
+		target.localRotation = size.localRotation;
+		target.localScale = size.localScale;
 	}
 
 	public void shareButton()

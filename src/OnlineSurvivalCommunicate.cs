@@ -12,7 +12,7 @@ public class OnlineSurvivalCommunicate
 {
     public static OnlineSurvivalCommunicate instance;
 
-    public float time0;
+    public float startTime;
     public float loadFinishTime;
     public FOnSurvival.SurvivalStartInformation startInfo;
     [NonSerialized] public FOnSurvival.SurvivalFinishInformation finishInfo;
@@ -27,7 +27,7 @@ public class OnlineSurvivalCommunicate
         OnlineSurvivalSequeneAction.clearAll();
 
         instance = this;
-        time0 = Time.realtimeSinceStartup;
+        startTime = Time.realtimeSinceStartup;
 
         Action<FOnSurvival.SurvivalStartInformation> _startAction =
             (info) =>
@@ -41,7 +41,7 @@ public class OnlineSurvivalCommunicate
                 });
             };
 
-        _addScore = (ms) => { };
+        _addScore = (info) => { };
 
         Action<FOnSurvival.CompetitorScoreInformation> _competitorAddScore =
             (info) =>
@@ -63,36 +63,36 @@ public class OnlineSurvivalCommunicate
                 {
                     isFinishFight = true;
 
-                    int cfCoin = OnlineLoadingCommunicate.pairedInformation.theirBetcoin;
-                    int cfWinCoin = 0;
+                    int betCoin = OnlineLoadingCommunicate.pairedInformation.theirBetcoin;
+                    int earnCoin = 0;
                     if (info0.win)
                     {
                         // Win bonus scales with the bot ratio. For example, theirBetcoin 100 and
-                        // botWinRatio 30 give adCoin 70, so 170 coins are paid.
-                        int adCoin = Mathf.RoundToInt((1f - FOnFindCompetitor.botWinRatio / 100f) * cfCoin);
-                        cfWinCoin = cfCoin + adCoin;
-                        GamePref.addCoin(cfWinCoin);
+                        // botWinRatio 30 give bonusCoin 70, so 170 coins are paid.
+                        int bonusCoin = Mathf.RoundToInt((1f - FOnFindCompetitor.botWinRatio / 100f) * betCoin);
+                        earnCoin = betCoin + bonusCoin;
+                        GamePref.addCoin(earnCoin);
                     }
                     else
                     {
-                        cfWinCoin = 0;
+                        earnCoin = 0;
                     }
                     finishInfo = info0;
-                    OnlineSurvivalGameOverController.totalCoin = cfWinCoin;
+                    OnlineSurvivalGameOverController.totalCoin = earnCoin;
                     OnlineSurvivalSceneController.instance.gameOver(2);
                 });
             };
 
         _serverExitAction = () => { };
 
-        Action _sendReady = () =>
+        Action _networkFailure = () =>
         {
             OnlineSurvivalSequeneAction.addAction(backToSelectMode);
         };
 
         // These three are passed by ref so StartGame can assign them. Until it does, they stay the
         // empty no-ops set above.
-        FOnSurvival.StartGame(_startAction, ref this._addScore, _competitorAddScore, ref _serverDeadAction, _finishFight, ref _serverExitAction, _sendReady);
+        FOnSurvival.StartGame(_startAction, ref this._addScore, _competitorAddScore, ref _serverDeadAction, _finishFight, ref _serverExitAction, _networkFailure);
     }
 
     public void playerExit()

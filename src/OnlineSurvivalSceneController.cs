@@ -461,25 +461,25 @@ public class OnlineSurvivalSceneController : MonoBehaviour
     }
 
     /// <summary>
-    /// Copies the layout from go onto originalGo. Anchors and offsets are copied only when go has a
+    /// Copies the layout from size onto target. Anchors and offsets are copied only when size has a
     /// RectTransform.
     /// </summary>
-    static void updateSameSize(Transform go, Transform originalGo)
+    static void updateSameSize(Transform size, Transform target)
     {
-        RectTransform originalRect = go.GetComponent<RectTransform>();
-        RectTransform clone = originalGo.GetComponent<RectTransform>();
+        RectTransform sizeRect = size.GetComponent<RectTransform>();
+        RectTransform targetRect = target.GetComponent<RectTransform>();
         
-        if (originalRect != null)
+        if (sizeRect != null)
         {
-            clone.offsetMax = originalRect.offsetMax;
-            clone.offsetMin = originalRect.offsetMin;
-            clone.anchorMin = originalRect.anchorMin;
-            clone.anchorMax = originalRect.anchorMax;
+            targetRect.offsetMax = sizeRect.offsetMax;
+            targetRect.offsetMin = sizeRect.offsetMin;
+            targetRect.anchorMin = sizeRect.anchorMin;
+            targetRect.anchorMax = sizeRect.anchorMax;
         }
 
-        originalGo.position = go.position;
-        originalGo.localRotation = go.localRotation;
-        originalGo.localScale = go.localScale;
+        target.position = size.position;
+        target.localRotation = size.localRotation;
+        target.localScale = size.localScale;
     }
 
     public void shareButton()

@@ -53,10 +53,10 @@ public class WeaponItemController : MonoBehaviour
         locked.Find ("Buy/Cost").GetComponentInChildren<Text> (true).text =
             info.price.ToString () + "   ";
 
-        Transform info1 = transform.Find ("Info");
-        info1.Find ("Damage/Value/Image").GetComponent<Image> ().fillAmount = info.damageValue;
-        info1.Find ("Delay/Value").GetComponentInChildren<Text> ().text = info.delay;
-        info1.Find ("Power/Value").GetComponentInChildren<Text> ().text = info.powerText;
+        Transform infoGroup = transform.Find ("Info");
+        infoGroup.Find ("Damage/Value/Image").GetComponent<Image> ().fillAmount = info.damageValue;
+        infoGroup.Find ("Delay/Value").GetComponentInChildren<Text> ().text = info.delay;
+        infoGroup.Find ("Power/Value").GetComponentInChildren<Text> ().text = info.powerText;
 
     }
 

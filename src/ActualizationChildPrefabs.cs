@@ -38,32 +38,29 @@ public class ActualizationChildPrefabs : MonoBehaviour
 
 	void genPrefab (Transform child, Transform prefabT)
 	{
-		Transform childT = child;
-		Transform childG = (Transform)Instantiate (prefabT, child, false);
-		childG.position = childT.position;
-		childG.rotation = childT.rotation;
+		Transform childG = Instantiate (prefabT, child, false);
+		childG.position = child.position;
+		childG.rotation = child.rotation;
 		foreach (UpdatePrefab up in childG.GetComponents<UpdatePrefab> ()) {
 			Destroy (up);
 		}
 		childG.name = "[U] " + prefabT.name + "_" + name;
 		childG.localScale = new Vector3 (1, 1, 1);
-		childG.SetSiblingIndex (childT.GetSiblingIndex ());
+		childG.SetSiblingIndex (child.GetSiblingIndex ());
 
-		RectTransform pRT = childT.GetComponent<RectTransform> ();
+		RectTransform pRT = child.GetComponent<RectTransform> ();
 
 		if (pRT != null) {
-			RectTransform childRT = childT.parent.GetComponent<RectTransform> ();
 			RectTransform gRT = childG.GetComponent<RectTransform> ();
 			
-			Rect rect = (Rect)gRT.rect;
+			Rect rect = gRT.rect;
 			gRT.anchorMin = pRT.anchorMin;
 			gRT.anchorMax = pRT.anchorMax;
 			gRT.SetSizeWithCurrentAnchors (RectTransform.Axis.Horizontal, rect.width);
 			gRT.SetSizeWithCurrentAnchors (RectTransform.Axis.Vertical, rect.height);
 
 
-			gRT.position = childT.position;
-			Vector2 scale = pRT.position;
+			gRT.position = child.position;
 			Vector2 p0 = pRT.pivot;
 			Vector2 p1 = gRT.pivot;
 			// Offset by the pivot difference: placeholder pivot 0.5, copy pivot 0, width 100,

@@ -27,7 +27,7 @@ public class DailyRewardController : MonoBehaviour
         // shown.
         if(!DailyRewardPref.isTodayRewarded() && day < 7)
         {
-            var popup = InstantiatePopup<DailyRewardController>("Daily Reward");
+            InstantiatePopup<DailyRewardController>("Daily Reward");
         }
         else
         {

@@ -17,11 +17,9 @@ public class FOnFindCompetitorSimulation : MonoBehaviour {
                                 ref Action startCancelFind) 
 	{
         //Bắt đầu tìm đối thủ khớp dựa trên yêu cầu của người chơi
-        var testOnPaired = onPaired;
-        var testInfo = info;
         var myCoin = GamePref.getCoin ();
         Debug.Log("Push to server: Player name:" + FOnUsername.getUsername() + " - Total coin: " + myCoin + " - Gameplay mode: " 
-            + testInfo.playMode + " - Bet type: " + testInfo.betType);
+            + info.playMode + " - Bet type: " + info.betType);
         startCancelFind = () =>
         {
             Debug.Log("User cancel Find");
@@ -33,10 +31,10 @@ public class FOnFindCompetitorSimulation : MonoBehaviour {
         // handler first destroys it earlier, so the pending pairing never fires.
         this.delay(() =>
         	{
-        		testOnPaired(new FOnFindCompetitor.PairedInformation
+        		onPaired(new FOnFindCompetitor.PairedInformation
 					{
 						competitorName = "Donaln Trump",
-						theirBetcoin = getBetcoin(testInfo.betType, myCoin, competitorCoin)
+						theirBetcoin = getBetcoin(info.betType, myCoin, competitorCoin)
 					});
                 stopAllConnection();
             },3

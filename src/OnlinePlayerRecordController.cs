@@ -47,7 +47,7 @@ public class OnlinePlayerRecordController : MonoBehaviour
 		// Draws are left out of the ratio. With 3 wins, 1 loss and 5 draws it shows 75%, and with
 		// no wins or losses it shows 0%.
 		int played = info.win + info.lose;
-		win_ratio.text = (played == 0 ? 0 : Mathf.RoundToInt ((float)info.win / (float)played * 100f)) + "%";
+		win_ratio.text = (played == 0 ? 0 : Mathf.RoundToInt ((float)info.win / played * 100f)) + "%";
 		kills.text = info.kills.ToString ();
 		headshot.text = info.headshot.ToString ();
 		survival_score.text = CountdownController.secondsToString(info.best_survival_time);

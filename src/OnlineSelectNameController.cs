@@ -31,12 +31,11 @@ public class OnlineSelectNameController : MonoBehaviour
 	{
 		show ();
 
-		var newAction = action;
 		// The listener an earlier startPopup added is replaced, so OK runs only this action.
 		onOKButton.RemoveAllListeners ();
 		onOKButton.AddListener ((string obj)=>
 			{
-				newAction(obj);
+				action(obj);
 				hide();
 			});
 	}

@@ -46,10 +46,9 @@ public class OnlineSurvivalCommunicate
         Action<FOnSurvival.CompetitorScoreInformation> _competitorAddScore =
             (info) =>
             {
-                var info0 = info;
                 OnlineSurvivalSequeneAction.addAction(() =>
                 {
-                    OnlineSurvivalSceneController.instance.scoreView.setCompetitorScore(info0.competitorScore);
+                    OnlineSurvivalSceneController.instance.scoreView.setCompetitorScore(info.competitorScore);
                 });
             };
 
@@ -58,14 +57,13 @@ public class OnlineSurvivalCommunicate
         Action<FOnSurvival.SurvivalFinishInformation> _finishFight =
             (info) =>
             {
-                FOnSurvival.SurvivalFinishInformation info0 = info;
                 OnlineSurvivalSequeneAction.addAction(() =>
                 {
                     isFinishFight = true;
 
                     int betCoin = OnlineLoadingCommunicate.pairedInformation.theirBetcoin;
                     int earnCoin = 0;
-                    if (info0.win)
+                    if (info.win)
                     {
                         // Win bonus scales with the bot ratio. For example, theirBetcoin 100 and
                         // botWinRatio 30 give bonusCoin 70, so 170 coins are paid.
@@ -77,7 +75,7 @@ public class OnlineSurvivalCommunicate
                     {
                         earnCoin = 0;
                     }
-                    finishInfo = info0;
+                    finishInfo = info;
                     OnlineSurvivalGameOverController.totalCoin = earnCoin;
                     OnlineSurvivalSceneController.instance.gameOver(2);
                 });

@@ -72,7 +72,7 @@ public class PlayingSceneController : MonoBehaviour {
         // StickmanA archers.
         stickmanUpdater.onInitialized.AddListener(() => {
             if (player != null) {
-                Destroy(player.transform.parent.parent.gameObject.gameObject);
+                Destroy(player.transform.parent.parent.gameObject);
                 foreach (var archer in FindObjectsOfType<StickmanArcherController>()) {
                     if (!archer.alive &&
                         archer.gameObject.layer ==

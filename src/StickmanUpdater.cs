@@ -47,13 +47,12 @@ public class StickmanUpdater : MonoBehaviour
 
     void Awake()
     {
-        StickmanArcherCharacter prefab = Resources.Load(stickmanName, typeof(StickmanArcherCharacter)) as StickmanArcherCharacter;
+        StickmanArcherCharacter prefab = Resources.Load<StickmanArcherCharacter>(stickmanName);
         if (prefab != null)
         {
-            StickmanArcherCharacter stickman = null;
             // An existing child stickman, even an inactive one, is reused. Only a newly spawned
             // one gets a weaponID, which is -1 when no weapon name matches.
-            stickman = GetComponentInChildren<StickmanArcherCharacter>(true);
+            StickmanArcherCharacter stickman = GetComponentInChildren<StickmanArcherCharacter>(true);
             if (stickman == null)
             {
                 stickman = Instantiate(prefab, transform, false);

@@ -28,7 +28,6 @@ public class TimeToDayEndController : MonoBehaviour {
         var duration = tomorrow.Subtract(now);
         
         // The gap is under a day, so Hours alone is enough: at 22:15:30 this shows 1:44:30.
-        string textHM = string.Format("{0:D}:{1:D2}:{2:D2}", duration.Hours, duration.Minutes, duration.Seconds);
-        myText.text = textHM;
+        myText.text = string.Format("{0:D}:{1:D2}:{2:D2}", duration.Hours, duration.Minutes, duration.Seconds);
     }
 }

@@ -39,7 +39,7 @@ public class WeaponItemController : MonoBehaviour
 
         transform.Find ("Name").GetComponentInChildren<Text> ().text = info.name;
 
-        Sprite previewImage = (Sprite) Resources.Load ("img_" + info.previewImageName, typeof (Sprite));
+        Sprite previewImage = Resources.Load<Sprite> ("img_" + info.previewImageName);
 
         locked = transform.Find ("Locked");
         enabled = transform.Find ("Enabled");

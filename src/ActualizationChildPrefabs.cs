@@ -45,7 +45,7 @@ public class ActualizationChildPrefabs : MonoBehaviour
 			Destroy (up);
 		}
 		childG.name = "[U] " + prefabT.name + "_" + name;
-		childG.localScale = new Vector3 (1, 1, 1);
+		childG.localScale = Vector3.one;
 		childG.SetSiblingIndex (child.GetSiblingIndex ());
 
 		RectTransform pRT = child.GetComponent<RectTransform> ();

@@ -23,7 +23,7 @@ public class GameOverMenuController : MonoBehaviour
         
     }
     
-    public static Vector2 hehe=new Vector2(0,0);
+    public static Vector2 hehe=Vector2.zero;
     public void setValue(int score, int best, int coins)
     {
         // Activating first runs Awake if the object starts inactive, so the audio source exists

@@ -162,7 +162,7 @@ public class OnlineSurvivalSceneController : MonoBehaviour
         }
 
         this._score++;
-        scoreBar.addScore(1, new Vector2(0f, 0f));
+        scoreBar.addScore(1, Vector2.zero);
 
         _playerScore += archer.lastHitHeadshot ? 2 : 1;
         scoreView.setPlayerScore(_playerScore);

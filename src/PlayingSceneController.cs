@@ -139,7 +139,7 @@ public class PlayingSceneController : MonoBehaviour {
         }
 
         currentScore += score;
-        mainScoreBar.addScore(score, new Vector2(0, 0));
+        mainScoreBar.addScore(score, Vector2.zero);
         // Difficulty table: at 4, range 2-4; at 10, range 1-3 and delay 3.5; at 15, range 1-2; at
         // 20, range 1-1; at 30, delay 3.
         if (currentScore == 4) {

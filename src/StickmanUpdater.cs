@@ -61,7 +61,7 @@ public class StickmanUpdater : MonoBehaviour
             this.stickman = stickman;
             // This must follow the assignment to this.stickman, because setWatchRight reads it.
             setWatchRight(watchRight);
-            stickman.transform.localPosition = new Vector3(0, 0, 0);
+            stickman.transform.localPosition = Vector3.zero;
             stickman.onDie.AddListener(onStickmanDie);
             stickman.dieforCoin = dieforCoin;
             updateType(normalType);

@@ -123,7 +123,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void J7_LobbyAsksANameOnceThenModeAndBetStartMatchmaking()
+    public void LobbyAsksANameOnceThenModeAndBetStartMatchmaking()
     {
         Load("Select Play Mode");
         var name = lobby.selectNameView;
@@ -161,7 +161,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void J7_BetRulesSingleNeedsAThousandAllInAnyCoins()
+    public void BetRulesSingleNeedsAThousandAllInAnyCoins()
     {
         FOnUsername.setUsername("Robin");
         Load("Select Play Mode");
@@ -185,7 +185,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void J8_RecordPanelShowsTheSavedRecordAndWinRatio()
+    public void RecordPanelShowsTheSavedRecordAndWinRatio()
     {
         FOnUsername.setUsername("Robin");
         FOnPlayerRecord.saveRecord(new FOnPlayerRecord.Records
@@ -206,7 +206,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void J9_MatchmakingPairsAfterThreeSecondsTakesTheBetAndLoadsTheMatch()
+    public void MatchmakingPairsAfterThreeSecondsTakesTheBetAndLoadsTheMatch()
     {
         FOnUsername.setUsername("Robin");
         GamePref.addCoin(8000);
@@ -230,7 +230,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void J9_MatchmakingBetIsTheLowerPurseAndEasyCapsAtAThousand()
+    public void MatchmakingBetIsTheLowerPurseAndEasyCapsAtAThousand()
     {
         Pair(Mode.Countdown, 8000, Bet.Easy);
         Assert.Equal(1000, OnlineLoadingCommunicate.pairedInformation.theirBetcoin);
@@ -245,7 +245,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void J9_CancelAndBackStopThePairingAndBackReturnsToTheLobby()
+    public void CancelAndBackStopThePairingAndBackReturnsToTheLobby()
     {
         FOnUsername.setUsername("Robin");
         GamePref.addCoin(2000);
@@ -272,7 +272,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void J9_UnpairedMatchSceneGoesBackToTheLobby()
+    public void UnpairedMatchSceneGoesBackToTheLobby()
     {
         Load("Countdown");
         Host.Frame();
@@ -283,7 +283,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void J10_CountdownMatchCountsInScoresAndPaysTheWinner()
+    public void CountdownMatchCountsInScoresAndPaysTheWinner()
     {
         Pair(Mode.Countdown, 1000);
         Assert.Equal(0, GamePref.getCoin());
@@ -317,7 +317,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void J10_CountdownPayoutDrawBetBackWinWithHouseShareLossNothing()
+    public void CountdownPayoutDrawBetBackWinWithHouseShareLossNothing()
     {
         Pair(Mode.Countdown, 1000);
         Begin(match.startMatch);
@@ -351,7 +351,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void J10_BackMidMatchSendsTheQuitAndReturnsToTheLobby()
+    public void BackMidMatchSendsTheQuitAndReturnsToTheLobby()
     {
         Pair(Mode.Countdown, 1000);
         Begin(match.startMatch);
@@ -370,7 +370,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void J11_SurvivalMatchCountsUpScoresAndTheEndWinsAndPays()
+    public void SurvivalMatchCountsUpScoresAndTheEndWinsAndPays()
     {
         Pair(Mode.Survival, 1234);
         Assert.True(survival.startMatch.gameObject.activeSelf);
@@ -396,7 +396,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void J11_SurvivalDeathLosesTheBetAndShowsGameOverAfterTwoSeconds()
+    public void SurvivalDeathLosesTheBetAndShowsGameOverAfterTwoSeconds()
     {
         Pair(Mode.Survival, 1000);
         Begin(survival.startMatch);

@@ -54,7 +54,7 @@ public class PlayingTests
     static Text Bar() { return FindObjectOfType<ScoreBarController>().GetComponent<Text>(); }
 
     [Fact]
-    public void J1_RoundScoresRevivesOnceWithAShieldThenEndsWithANewBest()
+    public void RoundScoresRevivesOnceWithAShieldThenEndsWithANewBest()
     {
         GamePref.updateScore(2);
         var game = StartRound();
@@ -94,7 +94,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void J1_ClosingTheSaveMeMenuEndsTheRoundBelowTheBestAndReplayReloads()
+    public void ClosingTheSaveMeMenuEndsTheRoundBelowTheBestAndReplayReloads()
     {
         GamePref.updateScore(50);
         var game = StartRound();
@@ -121,7 +121,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void J1_DifficultyStepsAtTheirScoreMarks()
+    public void DifficultyStepsAtTheirScoreMarks()
     {
         perfectShotCountMin = 9;
         shootDelay = 1;
@@ -148,7 +148,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void J1_BonusItemAtARewardMarkOnlyWhenTwoItemCountsAreUnderFive()
+    public void BonusItemAtARewardMarkOnlyWhenTwoItemCountsAreUnderFive()
     {
         var game = StartRound();
         var items = game.videoRewardSpawner.transform;
@@ -169,7 +169,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void J2_UpdaterSpawnsTheWeaponsStickmanWearingTheHatAndBreaksOnDeath()
+    public void UpdaterSpawnsTheWeaponsStickmanWearingTheHatAndBreaksOnDeath()
     {
         var prefab = Kit.StickmanPrefab("Axe");
         var head = Kit.Go("Head", prefab.transform);
@@ -207,7 +207,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void J2_UnknownNameSpawnsNothingAndAForeignStickmanGetsNoWeapon()
+    public void UnknownNameSpawnsNothingAndAForeignStickmanGetsNoWeapon()
     {
         var none = Kit.Add<StickmanUpdater>("None", null, false);
         none.stickmanName = "Nobody";
@@ -224,7 +224,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void J3_RagdollGetsCapsulesIgnoredPairsOffsetLimitsAndItsControls()
+    public void RagdollGetsCapsulesIgnoredPairsOffsetLimitsAndItsControls()
     {
         var root = Kit.Go("Stickman", null, false);
         var body = Kit.Go("Body", root.transform).AddComponent<Rigidbody2D>();
@@ -277,7 +277,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void J4_AimingGuideStopsTheComputerUntilAnArcherIsHit()
+    public void AimingGuideStopsTheComputerUntilAnArcherIsHit()
     {
         var game = StartRound();
         var view = Kit.Add<Popup>("Aiming View", game.transform, false);
@@ -308,7 +308,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void J4_BombGuideDropsABombOverThePlayerAndEndsWhenItExplodes()
+    public void BombGuideDropsABombOverThePlayerAndEndsWhenItExplodes()
     {
         var game = StartRound();
         var prefab = new GameObject("Bomb");
@@ -342,7 +342,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void J5_ExplosionDamagesEachReceiverInItsScaledRadiusOnce()
+    public void ExplosionDamagesEachReceiverInItsScaledRadiusOnce()
     {
         var canvas = Kit.Canvas().transform;
         var blast = Kit.Add<ExplodeBehavior>("Explosion", Kit.Go("Bomb", canvas).transform, false);
@@ -366,7 +366,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void J5_TennisMirrorBouncesTheBallBackAndCleansUp()
+    public void TennisMirrorBouncesTheBallBackAndCleansUp()
     {
         var canvas = Kit.Canvas().transform;
         var ball = Kit.Add<Rigidbody2D>("Ball", Kit.Go("Hand", canvas).transform);
@@ -386,7 +386,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void J5_BottleBreakRemovesItselfWhenItsParticlesEnd()
+    public void BottleBreakRemovesItselfWhenItsParticlesEnd()
     {
         var canvas = Kit.Canvas().transform;
         var bottle = Kit.Add<BottleBreakAnimation>("Bottle", Kit.Go("Hand", canvas).transform);
@@ -400,7 +400,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void J5_TeleportContainerMovesToItsStationJumpsAndBreaksJointsLeadingOut()
+    public void TeleportContainerMovesToItsStationJumpsAndBreaksJointsLeadingOut()
     {
         var teleport = Kit.Add<TeleportController>("Teleport");
         Kit.Go("From", teleport.transform).transform.position = new Vector3(1, 0, 0);
@@ -425,7 +425,7 @@ public class PlayingTests
     }
 
     [Fact]
-    public void J6_CallbacksPassOnlyWhatTheirIgnoreAndAcceptListsLetThrough()
+    public void CallbacksPassOnlyWhatTheirIgnoreAndAcceptListsLetThrough()
     {
         var cb = Kit.Add<CollisionCallback2D>("Target");
         int n = 0;

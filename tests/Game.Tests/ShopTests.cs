@@ -47,7 +47,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J12_BuyingAWeaponWithCoinsOwnsEquipsAndKeepsIt()
+    public void BuyingAWeaponWithCoinsOwnsEquipsAndKeepsIt()
     {
         GamePref.addCoin(7000);
         var shop = Shop(out var content);
@@ -72,7 +72,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J12_TooFewCoinsShakeTheLabelTheExactPriceBuysAndEquipIsFree()
+    public void TooFewCoinsShakeTheLabelTheExactPriceBuysAndEquipIsFree()
     {
         GamePref.addCoin(5999);
         var shop = Shop(out var content);
@@ -117,7 +117,7 @@ public class ShopTests
     static string TimeLeft(ShopArmorItemController row) { return row.infoGroup.GetComponentInChildren<CountdownController>().GetComponent<Text>().text; }
 
     [Fact]
-    public void J13_BuyingAHatEquipsItAndShowsItsTimeLeft()
+    public void BuyingAHatEquipsItAndShowsItsTimeLeft()
     {
         GamePref.addCoin(6000);
         var shop = Shop(out var content);
@@ -140,7 +140,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J13_AnExpiredHatFallsBackToTheDearestHatStillOwned()
+    public void AnExpiredHatFallsBackToTheDearestHatStillOwned()
     {
         long now = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
         PlayerPrefs.SetString("santapref", now + "");
@@ -195,7 +195,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J14_PackageCardShowsItsOfferAndAnUnpaidBuyGrantsNothing()
+    public void PackageCardShowsItsOfferAndAnUnpaidBuyGrantsNothing()
     {
         var card = PackageCard(Kit.Canvas().transform, 0);
         var combo = PackageCard(card.transform.parent, 5);
@@ -212,7 +212,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J14_PaidPackagesGrantTheirContentsAndEmptyCardsHide()
+    public void PaidPackagesGrantTheirContentsAndEmptyCardsHide()
     {
         PurchaseInappHandler.mInstance = new PaidBilling();
         var shop = Shop(out var content);
@@ -237,7 +237,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J14_ServerPricesAndSalesRefreshTheCards()
+    public void ServerPricesAndSalesRefreshTheCards()
     {
         var card = PackageCard(Kit.Canvas().transform, 6);
         Host.Frame();
@@ -252,7 +252,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J14_WeaponsPackageIsAvailableWhileAListedWeaponIsUnowned()
+    public void WeaponsPackageIsAvailableWhileAListedWeaponIsUnowned()
     {
         var pack = ScriptableObject.CreateInstance<WeaponsPackage>();
         pack.weaponNames = new[] { "tenis", "Spear" };
@@ -271,7 +271,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J15_CoinShopKeepsTheServerPricesOverTheDefaultsAndDoublesCoinsBeforeAFirstBuy()
+    public void CoinShopKeepsTheServerPricesOverTheDefaultsAndDoublesCoinsBeforeAFirstBuy()
     {
         new GameBooleanPreference("ShopCoinFirstBuy_1").setValue(true);
         var shop = Kit.Add<ShopCoinPriceUpdate>("Coin Shop", Kit.Canvas().transform);
@@ -294,7 +294,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J16_ItemCountersShowTheCountWhenOwnedAndThePriceWhenNone()
+    public void ItemCountersShowTheCountWhenOwnedAndThePriceWhenNone()
     {
         ItemPref.addShieldItem(1);
         var canvas = Kit.Canvas().transform;
@@ -336,7 +336,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J17_DailyRewardOpensOnAnUnclaimedDayAndCollectGrantsItOnce()
+    public void DailyRewardOpensOnAnUnclaimedDayAndCollectGrantsItOnce()
     {
         PlayerPrefs.SetInt("todayRewardDayID", 3);
         var coins = DailyRewardScene();
@@ -362,7 +362,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J17_TheDayCountRisesOnceADayAndStopsAfterTheSeventhDay()
+    public void TheDayCountRisesOnceADayAndStopsAfterTheSeventhDay()
     {
         DailyRewardScene();
         DailyRewardPref.setTodayRewarded();
@@ -384,7 +384,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J17_TheTimeToTheDayEndIsShown()
+    public void TheTimeToTheDayEndIsShown()
     {
         var label = Kit.Label("Time", Kit.Canvas().transform);
         label.gameObject.AddComponent<TimeToDayEndController>();
@@ -413,7 +413,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J18_TheButtonOpensThePopupWithOneRowPerKindShowingProgressAndClaim()
+    public void TheButtonOpensThePopupWithOneRowPerKindShowingProgressAndClaim()
     {
         var button = AchievementScene();
         ShowAdmob.INS.showBanner();
@@ -440,7 +440,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J18_ClaimingMovesTheGroupOnAndResetsTheWeaponAchievement()
+    public void ClaimingMovesTheGroupOnAndResetsTheWeaponAchievement()
     {
         var list = ArchievementList.getInstance();
         var saved = list.archievementList;
@@ -480,7 +480,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J19_AdManagerKeepsOneInstanceAndAFinishedAdRevivesAndRewards()
+    public void AdManagerKeepsOneInstanceAndAFinishedAdRevivesAndRewards()
     {
         var go = Kit.Go("Ads", null, false);
         go.AddComponent<ReadsAdsOnAwake>();
@@ -507,7 +507,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J19_SkippedOrFailedAdsReachOnlyTheFailureCallback()
+    public void SkippedOrFailedAdsReachOnlyTheFailureCallback()
     {
         var ads = Kit.Add<AdManager>("Ads");
         int finished = 0, failed = 0;
@@ -528,7 +528,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J19_BannerHeightFollowsTheScreen()
+    public void BannerHeightFollowsTheScreen()
     {
         Assert.Equal(180f, GlobalFunction.GetBannerAdsPixelHeight());
         Screen.SetResolution(720, 1280, true);

@@ -22,7 +22,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J20_ColliderFittersMatchTheirRectAtAwakeAndWhenItIsResized()
+    public void ColliderFittersMatchTheirRectAtAwakeAndWhenItIsResized()
     {
         var canvas = Kit.Canvas().transform;
         var boxRect = Rect("Box", canvas, new Vector2(100, 50), Vector2.zero);
@@ -55,7 +55,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J20_FittersReuseTheSceneCollidersAndASquareCapsuleStandsUpright()
+    public void FittersReuseTheSceneCollidersAndASquareCapsuleStandsUpright()
     {
         var rect = Rect("Target", Kit.Canvas().transform, new Vector2(60, 60), new Vector2(0.5f, 0.5f));
         var capsule = rect.gameObject.AddComponent<CapsuleCollider2D>();
@@ -72,7 +72,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J21_WorldCanvasesTakeTheProvidersSizeScaleAndPlace()
+    public void WorldCanvasesTakeTheProvidersSizeScaleAndPlace()
     {
         var board = Rect("Board", null, new Vector2(300, 200), new Vector2(0.5f, 0.5f));
         board.localScale = new Vector3(0.01f, 0.01f, 1);
@@ -91,7 +91,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J21_TheScalerActsOnlyAfterTheProviderChanged()
+    public void TheScalerActsOnlyAfterTheProviderChanged()
     {
         var board = Rect("Board", null, new Vector2(300, 200), new Vector2(0.5f, 0.5f));
         var canvas = Kit.Add<Canvas>("World Canvas");
@@ -112,7 +112,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J22_FlipMirrorsAButtonAcrossItsCanvas()
+    public void FlipMirrorsAButtonAcrossItsCanvas()
     {
         var canvas = Rect("Canvas", null, new Vector2(1080, 1920), new Vector2(0.5f, 0.5f));
         var button = Rect("Fire", canvas, new Vector2(100, 50), new Vector2(0.25f, 0.5f));
@@ -133,7 +133,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J22_AnElementUnderAPlainTransformIsMirroredByItsLocalX()
+    public void AnElementUnderAPlainTransformIsMirroredByItsLocalX()
     {
         var world = new GameObject("World").transform;
         var sign = Rect("Sign", world, new Vector2(100, 50), new Vector2(0.2f, 0.5f));
@@ -149,7 +149,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J23_RightHandCallbackFiresOnlyForARightHandedPlayer()
+    public void RightHandCallbackFiresOnlyForARightHandedPlayer()
     {
         GameObject Scene()
         {
@@ -169,7 +169,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J24_EscapeClosesOnlyTheTopPopup()
+    public void EscapeClosesOnlyTheTopPopup()
     {
         // The popup's object comes first, so its Update runs before the menu's: when it closes
         // itself, the menu beneath must not hear the same press.
@@ -192,7 +192,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J24_TheHighestInvokeOrderHearsEscapeAndTiesGoToTheLastEnabled()
+    public void TheHighestInvokeOrderHearsEscapeAndTiesGoToTheLastEnabled()
     {
         var heard = new List<string>();
         EscapeDetector Listener(string name, int order)
@@ -224,7 +224,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J25_DraggableFollowsTheMouseThroughTheMainCamera()
+    public void DraggableFollowsTheMouseThroughTheMainCamera()
     {
         var camera = Kit.Add<Camera>("Main Camera");
         camera.tag = "MainCamera";
@@ -244,7 +244,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J26_DelayCallbackFiresAfterItsRealTimeEvenWhilePausedAndDestroyerRemovesTheToast()
+    public void DelayCallbackFiresAfterItsRealTimeEvenWhilePausedAndDestroyerRemovesTheToast()
     {
         var toast = Kit.Go("Toast", null, false);
         var destroyer = toast.AddComponent<Destroyer>();
@@ -261,7 +261,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J26_DelayCallbackFiresOnceAndRemovesOnlyItself()
+    public void DelayCallbackFiresOnceAndRemovesOnlyItself()
     {
         int fired = 0;
         var timer = Kit.Add<DelayCallback>("Timer");
@@ -275,7 +275,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J27_ChangeTextSetsAndAddsAndTheCoinLabelCountsToTheNewTotal()
+    public void ChangeTextSetsAndAddsAndTheCoinLabelCountsToTheNewTotal()
     {
         var label = Kit.Label("Score", null, "0");
         var change = label.gameObject.AddComponent<ChangeText>();
@@ -302,7 +302,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J27_CountingWaitsItsRealTimeDelayAndRunsWhilePaused()
+    public void CountingWaitsItsRealTimeDelayAndRunsWhilePaused()
     {
         var label = Kit.Label("Best", null, "10");
         var counter = label.gameObject.AddComponent<TextValueCountTo>();
@@ -317,7 +317,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J28_TweensDriveTheirValueToTheEnd()
+    public void TweensDriveTheirValueToTheEnd()
     {
         var bar = Kit.Go("Bar");
         var steps = new List<float>();
@@ -347,7 +347,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J28_AZeroLengthTweenJumpsToItsEnd()
+    public void AZeroLengthTweenJumpsToItsEnd()
     {
         var steps = new List<float>();
         var tween = TweenActionFixedUpdate.addTweenAction(Kit.Go("Bar"), steps.Add, new Vector2(3, 8), 0f);
@@ -358,7 +358,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J29_AnimatedAlphaColourAndSizeReachTheWidget()
+    public void AnimatedAlphaColourAndSizeReachTheWidget()
     {
         var go = Kit.Go("Badge", null, false);
         var widget = go.AddComponent<UIWidget>();
@@ -386,7 +386,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J29_AnimatedAlphaReachesAPanelWithoutAWidget()
+    public void AnimatedAlphaReachesAPanelWithoutAWidget()
     {
         var go = Kit.Go("Panel");
         var panel = go.AddComponent<UIPanel>();
@@ -415,7 +415,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J30_PlaceholdersAreFilledInTheEditorAndClearedWhenSwitchedOff()
+    public void PlaceholdersAreFilledInTheEditorAndClearedWhenSwitchedOff()
     {
         Host.isEditor = true;
         var (filler, slot, plain) = PlaceholderScene();
@@ -441,7 +441,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J30_OutsideTheEditorPlaceholdersAreLeftAlone()
+    public void OutsideTheEditorPlaceholdersAreLeftAlone()
     {
         var (filler, slot, _) = PlaceholderScene();
         filler.isActualizable = true;
@@ -458,7 +458,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J31_TypedPreferencesKeepWhatWasSetForTheNextSession()
+    public void TypedPreferencesKeepWhatWasSetForTheNextSession()
     {
         new GameIntegerPreference("level", 1).setValue(7);
         new GameFloatPreference("volume", 1f).setValue(0.25f);
@@ -472,7 +472,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J31_TypedPreferencesGiveTheirDefaultOnlyWhenNothingIsStored()
+    public void TypedPreferencesGiveTheirDefaultOnlyWhenNothingIsStored()
     {
         Assert.Equal(3, new GameIntegerPreference("i", 3).getValue());
         Assert.Equal(0, new GameIntegerPreference("i0").getValue());
@@ -494,7 +494,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J31_OrderPreferenceIsNewUntilRenewedAndAgainWhenTheOrderChanges()
+    public void OrderPreferenceIsNewUntilRenewedAndAgainWhenTheOrderChanges()
     {
         string order = "v1";
         var news = new OrderPreference(() => order, "news");
@@ -509,7 +509,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J31_OrderIntegerPreferenceRecomputesOnlyWhenTheOrderChanges()
+    public void OrderIntegerPreferenceRecomputesOnlyWhenTheOrderChanges()
     {
         int computed = 0, value = 10;
         string order = "a";
@@ -528,7 +528,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J32_PlayerNameIsKeptAndThePlayerIdIsGeneratedOnceAndKept()
+    public void PlayerNameIsKeptAndThePlayerIdIsGeneratedOnceAndKept()
     {
         var cache = typeof(FOnUsername).GetField("cachedId", BindingFlags.NonPublic | BindingFlags.Static);
         cache.SetValue(null, null);
@@ -551,7 +551,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J33_SceneLoadersOpenTheirScenes()
+    public void SceneLoadersOpenTheirScenes()
     {
         var loaded = new List<string>();
         UnitySceneManager.sceneLoaded += (scene, mode) => loaded.Add(scene.name);
@@ -568,7 +568,7 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void J33_ResetReloadsTheActiveScene()
+    public void ResetReloadsTheActiveScene()
     {
         var loaded = new List<string>();
         UnitySceneManager.sceneLoaded += (scene, mode) => { loaded.Add(scene.name); Kit.Go("Round"); };

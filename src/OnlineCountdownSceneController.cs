@@ -44,7 +44,7 @@ public class OnlineCountdownSceneController : MonoBehaviour {
 	bool hasTwoStickman;
 
 	bool isFirstGenPlayer = true;
-	bool firstPlaySound = true;
+	bool firstGenerated = true;
 
 
 	/// <summary>
@@ -122,10 +122,10 @@ public class OnlineCountdownSceneController : MonoBehaviour {
 			
 			player = stickmanUpdater.stickman;
 			// Only respawns get a shield. The first spawn of the scene does not.
-			if (!firstPlaySound) {
+			if (!firstGenerated) {
 				StartCoroutine(addShield(stickmanUpdater.stickman));
 			}
-			firstPlaySound = false;
+			firstGenerated = false;
 		});
 
 		playerTransform.gameObject.SetActive(true);

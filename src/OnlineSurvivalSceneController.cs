@@ -95,11 +95,11 @@ public class OnlineSurvivalSceneController : MonoBehaviour
             }
             this.player = stickmanUpdater.stickman;
             // The shield is given on respawns only, never on the first spawn.
-            if (!isFirstGame)
+            if (!firstGenerated)
             {
                 StartCoroutine(addShield(stickmanUpdater.stickman));
             }
-            isFirstGame = false;
+            firstGenerated = false;
         });
         newPlayer.gameObject.SetActive(true);
         playingStickman = newPlayer;
@@ -399,19 +399,19 @@ public class OnlineSurvivalSceneController : MonoBehaviour
         }
     }
 
-    bool isTwoPlayer;
+    bool hasTwoStickman;
     /// <summary>
     /// Needs a TwoAutomaticStickman object whose first two children are the top and bottom
-    /// platforms. isTwoPlayer is set before the lookup, so a missing object is not searched for
+    /// platforms. hasTwoStickman is set before the lookup, so a missing object is not searched for
     /// again.
     /// </summary>
     void twoStickman()
     {
-        if (isTwoPlayer)
+        if (hasTwoStickman)
         {
             return;
         }
-        isTwoPlayer = true;
+        hasTwoStickman = true;
         GameObject parentObject = GameObject.Find("TwoAutomaticStickman");
 
         if (parentObject == null)
@@ -494,5 +494,5 @@ public class OnlineSurvivalSceneController : MonoBehaviour
         OnlineSceneManager.loadSelectMode();
     }
 
-    bool isFirstGame = true;
+    bool firstGenerated = true;
 }

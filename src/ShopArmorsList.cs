@@ -35,7 +35,7 @@ public class ShopArmorItemController : MonoBehaviour
 
     CountdownController cdPrefabChild;
 
-    GameObject toBeDestroy;
+    GameObject shakenLabel;
 
     private void Awake()
     {
@@ -157,9 +157,9 @@ public class ShopArmorItemController : MonoBehaviour
         // 0.5 s.
         if(GamePref.getCoin() < armor.unlockPrice)
         {
-            toBeDestroy = GetComponentInParent<ShopCoinController>().coinLabel.gameObject;
-            iTween.ShakePosition(toBeDestroy, (Vector2.right+Vector2.up)*8f, 0.5f);
-            StartCoroutine(destroyiTween(toBeDestroy, 0.5f));
+            shakenLabel = GetComponentInParent<ShopCoinController>().coinLabel.gameObject;
+            iTween.ShakePosition(shakenLabel, (Vector2.right+Vector2.up)*8f, 0.5f);
+            StartCoroutine(destroyiTween(shakenLabel, 0.5f));
         }
         else
         {
@@ -200,9 +200,9 @@ public class ShopArmorItemController : MonoBehaviour
     /// </summary>
     private void OnDisable()
     {
-        if(toBeDestroy != null)
+        if(shakenLabel != null)
         {
-            foreach (var destroyComponent in toBeDestroy.GetComponents<iTween>())
+            foreach (var destroyComponent in shakenLabel.GetComponents<iTween>())
             {
                 Destroy(destroyComponent);
             }

@@ -1,20 +1,20 @@
 using UnityEngine;
 
 /// <summary>
-/// Caches the RectTransform on first read of bin, so later reads skip the GetComponent lookup.
+/// Caches the RectTransform on first read of rectTransform, so later reads skip GetComponent.
 /// </summary>
 public class WeaponGenerator : MonoBehaviour {
-    private RectTransform m_Bin;
+    private RectTransform m_rectTransform;
     public float        angleOffset;
     public RectTransform arrowPrefab;
 
-    public RectTransform bin {
+    public RectTransform rectTransform {
         get {
-            if (m_Bin == null) {
-                m_Bin = GetComponent<RectTransform>();
+            if (m_rectTransform == null) {
+                m_rectTransform = GetComponent<RectTransform>();
             }
 
-            return m_Bin;
+            return m_rectTransform;
         }
     }
 }

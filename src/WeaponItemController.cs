@@ -31,7 +31,7 @@ public class WeaponItemController : MonoBehaviour
     WeaponPref.WeaponProperty info;
     Transform locked;
     Transform enabled;
-    GameObject actionToDestroyWhenDisplay;
+    GameObject shakenLabel;
 
     private void Awake ()
     {
@@ -160,15 +160,15 @@ public class WeaponItemController : MonoBehaviour
 
             // Without enough coins, the coin label shakes for 0.5 s. Its iTween components are
             // then removed, or in OnDisable, because disabling this card stops the coroutine.
-            actionToDestroyWhenDisplay = GetComponentInParent<ShopCoinController> ().coinLabel.gameObject;
+            shakenLabel = GetComponentInParent<ShopCoinController> ().coinLabel.gameObject;
 
             iTween.ShakePosition (
-                actionToDestroyWhenDisplay,
+                shakenLabel,
                 new Vector2 (8f, 8f),
                 0.5f
 
             );
-            StartCoroutine (destroyiTween (actionToDestroyWhenDisplay, 0.5f));
+            StartCoroutine (destroyiTween (shakenLabel, 0.5f));
         }
     }
 
@@ -187,9 +187,9 @@ public class WeaponItemController : MonoBehaviour
     private void OnDisable ()
     {
 
-        if (actionToDestroyWhenDisplay != null)
+        if (shakenLabel != null)
         {
-            foreach (var go in actionToDestroyWhenDisplay.GetComponents<iTween> ())
+            foreach (var go in shakenLabel.GetComponents<iTween> ())
             {
                 Destroy (go);
             }
